@@ -56,7 +56,7 @@ public class CarAI : MonoBehaviour
 
     private void FixedUpdate()
     {
-        if (GameManager.getInstance().getState() == GameManager.GameState.Finished)
+        if (GameManager.getInstance().getAI() == GameManager.AISpeed.MainRaceEnd)
         {
             return;
         }
@@ -143,14 +143,14 @@ public class CarAI : MonoBehaviour
             bool hardHit = false;
             // A hard hit needs the player's km/h to exceed this car's by more than the crash
             // speed; for example 120 against 60 with a crash speed of 50 is hard.
-            if (GameManager.getInstance().playerCar.speedKmh() - speed() > GameManager.getInstance().crashSpeed())
+            if (GameManager.getInstance().playerCar.Kmh - speed() > GameManager.getInstance().crashSpeed())
             {
                 hardHit = true;
             }
             hit();
             // In multiplayer every hit removes the car at once and is reported by number so other
             // clients remove the same car.
-            if (GameManager.getMode() == GameManager.GameMode.Multiplayer)
+            if (GameManager.CurrGameMode() == GameManager.enGameMode.Multiplayer)
             {
                 Roar.TrafficSync.hitCar(getNumber());
                 GameManager.getInstance().addCollision();

@@ -75,7 +75,7 @@ public class CarG6Behaviour : MonoBehaviour
     {
         if (null != materialInstance)
         {
-            if (car.speed() > 0.0f)
+            if (car.Speed > 0.0f)
             {
                 materialInstance.SetFloat("_Intensity", 3.0f);
             }
@@ -94,7 +94,7 @@ public class CarG6Behaviour : MonoBehaviour
         }
         if (null != leftFlare)
         {
-            if (car.speed() > 0.0f)
+            if (car.Speed > 0.0f)
             {
                 leftFlare.brightness = maxBright;
             }
@@ -105,7 +105,7 @@ public class CarG6Behaviour : MonoBehaviour
         }
         if (null != rightFlare)
         {
-            if (car.speed() > 0.0f)
+            if (car.Speed > 0.0f)
             {
                 rightFlare.brightness = maxBright;
             }

@@ -78,7 +78,7 @@ public class CarRecordPlayer : MonoBehaviour
         {
             return;
         }
-        ghostParticle.SetActive(GameManager.getInstance().getState() != GameManager.GameState.Countdown);
+        ghostParticle.SetActive(GameManager.getInstance().getAI() != GameManager.AISpeed.Ready);
         // Reaches the target in about 0.24 s; Lerp clamps past 1, so the ghost waits at the target
         // until the next one is chosen.
         lerp += Time.deltaTime * 4.25f;

@@ -41,7 +41,7 @@ public class CarRecorder : MonoBehaviour
         }
         currDist = GameManager.getInstance().getDistance();
         // Recording continues for one more second after the finish before saving.
-        if (GameManager.getInstance().getState() == GameManager.GameState.Finished && !isStop)
+        if (GameManager.getInstance().getAI() == GameManager.AISpeed.MainRaceEnd && !isStop)
         {
             isStop = true;
             StartCoroutine(doStop());
@@ -73,7 +73,7 @@ public class CarRecorder : MonoBehaviour
         string level = Application.loadedLevelName;
         string output = "best_" + level;
         float best = PlayerPrefs.GetFloat("bestdistance_" + level, 0.0f);
-        bool updatePosition = (car.recordDistance() > best);
+        bool updatePosition = (car.Distance > best);
         bool newScore = updatePosition;
         // Also rewrites the file when a best distance is stored but its recording file is missing,
         // so the ghost can be restored.
@@ -103,7 +103,7 @@ public class CarRecorder : MonoBehaviour
             byte[] data = ms.ToArray();
             SaveStream(output, data);
             PlayerPrefs.SetString("bestcar_" + level, car.name);
-            PlayerPrefs.SetFloat("bestdistance_" + level, car.recordDistance());
+            PlayerPrefs.SetFloat("bestdistance_" + level, car.Distance);
         }
     }
 

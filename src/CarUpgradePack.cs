@@ -100,7 +100,7 @@ public class CarUpgradePack : MonoBehaviour
         }
         if (Mathf.Abs(Null - forcePowerRatio) > 0.1f)
         {
-            control.max_acceleration = forcePowerRatio;
+            control.accelForce = forcePowerRatio;
         }
         if (Mathf.Abs(Null - lateralGrip) > 0.1f)
         {
@@ -112,7 +112,7 @@ public class CarUpgradePack : MonoBehaviour
         }
         if (Mathf.Abs(Null - dragCoeff) > 0.1f)
         {
-            control.dragCoefficient = dragCoeff;
+            control.dragRate = dragCoeff;
         }
         if (Mathf.Abs(Null - warmUp) > 0.1f)
         {
@@ -136,7 +136,7 @@ public class CarUpgradePack : MonoBehaviour
         }
         if (Mathf.Abs(Null - nitroCapacity) > 0.1f)
         {
-            control.adrenaline_max = nitroCapacity;
+            control.maxNos = nitroCapacity;
         }
         if (Mathf.Abs(Null - batteryPower) > 0.1f)
         {

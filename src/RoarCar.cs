@@ -8,6 +8,10 @@ public class RoarCar : MonoBehaviour
 {
     [Header("Information")]
     public int Car_ID = 15000;
+    public float vehicleLength;
+    public float vehicleWidth;
+    public float vehicleHeight;
+    public float vehicleMass;
 
     const float AXIS_RESOLUTION = 0.01f;
 
@@ -84,7 +88,7 @@ public class RoarCar : MonoBehaviour
 
     public float WheelSteer
     {
-        get { return carControl.GetWheelSteer(); }
+        get { return carControl.getSteeringAngle(); }
     }
 
     public bool IsBackLampOn { get; private set; }
@@ -95,7 +99,7 @@ public class RoarCar : MonoBehaviour
 
     public float Gas
     {
-        get { return carControl.GetGas(); }
+        get { return carControl.getGas(); }
     }
 
     public float Torque
@@ -149,7 +153,7 @@ public class RoarCar : MonoBehaviour
 
     public float Speed
     {
-        get { return carControl.GetSpd(); }
+        get { return carControl.getSpeed(); }
     }
 
     public float Kmh
@@ -163,17 +167,17 @@ public class RoarCar : MonoBehaviour
 
     public int Gear
     {
-        get { return carControl.GetGear(); }
+        get { return carControl._getCurrentGear(); }
     }
 
     public int RPM
     {
-        get { return (int)carControl.GetRPM(); }
+        get { return (int)carControl.getSmoothRpm(); }
     }
 
     public float Accel
     {
-        get { return carControl.GetAccel(); }
+        get { return carControl.getGas(); }
     }
 
     public bool IsAccelerInMax
@@ -182,6 +186,11 @@ public class RoarCar : MonoBehaviour
     }
 
     public bool IsFrozen { get; set; }
+
+    public float battery()
+    {
+        return carControl.battery_max;
+    }
 
     void Awake()
     {
@@ -251,7 +260,7 @@ public class RoarCar : MonoBehaviour
 
     void Update()
     {
-        if (carControl.isStopped())
+        if (carControl.isFinished())
         {
             return;
         }
@@ -264,7 +273,7 @@ public class RoarCar : MonoBehaviour
 
     void FixedUpdate()
     {
-        if (carControl.isStopped())
+        if (carControl.isFinished())
         {
             return;
         }
@@ -280,7 +289,7 @@ public class RoarCar : MonoBehaviour
                 gear = Gear;
             }
 
-            unityChanAcc = Mathf.Lerp(unityChanAcc, carControl.GetGas() * VCAudio.axisAccGain,
+            unityChanAcc = Mathf.Lerp(unityChanAcc, carControl.getGas() * VCAudio.axisAccGain,
                 unityChanAxisResolution * Time.deltaTime);
 
             var motorThreshold = Mathf.InverseLerp(VCAudio.axisMin, VCAudio.axisMax, RPM + unityChanAcc);
@@ -288,7 +297,7 @@ public class RoarCar : MonoBehaviour
             EngineAudioManager(VCAudio.audio_eng_1, motorThreshold, VCAudio.low_min_pitch, VCAudio.low_max_pitch);
 
             float engineVolAdd = Mathf.Lerp(VCAudio.min_engineVolAdd, VCAudio.max_engineVolAdd, motorThreshold)
-                + Mathf.Abs(carControl.GetGas()) * VCAudio.oppositeRunSE_volume_add;
+                + Mathf.Abs(carControl.getGas()) * VCAudio.oppositeRunSE_volume_add;
             EngineAudio_VolUp(VCAudio.audio_eng_1, engineVolAdd, VCAudio.minSentitivity, VCAudio.maxSentitivity);
             if (null != VCAudio.audio_eng_2)
             {
@@ -334,11 +343,11 @@ public class RoarCar : MonoBehaviour
 
         while (true)
         {
-            if (carControl.IsAutomatic())
+            if (carControl.isAutomatic())
             {
-                if (RPM > carControl.maxRPM - 800f)
+                if (RPM > carControl.limiterRpm - 800f)
                 {
-                    if (Gear < carControl.gears.Count)
+                    if (Gear < carControl.gearRatios.Count)
                     {
                         yield return StartCoroutine(ShiftLeverMotion());
                     }
@@ -366,7 +375,7 @@ public class RoarCar : MonoBehaviour
         float lastShiftTime = -5f;
         while (true)
         {
-            if (carControl.IsAutomatic())
+            if (carControl.isAutomatic())
             {
                 lastShiftTime = -5f;
             }
@@ -384,13 +393,13 @@ public class RoarCar : MonoBehaviour
                 {
                     if (shiftUpRequest)
                     {
-                        carControl.GearUp();
+                        carControl.bUpGear();
                         shiftUpRequest = false;
                         lastShiftTime = Time.time;
                     }
                     else if (shiftDownRequest)
                     {
-                        carControl.GearDown();
+                        carControl.bDownGear();
                         shiftDownRequest = false;
                         lastShiftTime = Time.time;
                     }
@@ -487,8 +496,8 @@ public class RoarCar : MonoBehaviour
 
         // Pedals are cleared at the start of every frame, so a car with no Press* call this frame
         // coasts with neither gas nor brake.
-        carControl.SetBreak(0f);
-        carControl.SetNormalPedel(0f);
+        carControl.setBrake(0f);
+        carControl.setGas(0f);
 
         GameManager.AISpeed ai = GameManager.instance.getAI();
 
@@ -504,8 +513,8 @@ public class RoarCar : MonoBehaviour
         // stay as they were until a later frame reaches ApplyInputs.
         if (isStopInput || ai == GameManager.AISpeed.Ready || IsFrozen)
         {
-            carControl.SetNormalPedel(0f);
-            carControl.SetBreak(1f);
+            carControl.setGas(0f);
+            carControl.setBrake(1f);
             return;
         }
 
@@ -519,13 +528,13 @@ public class RoarCar : MonoBehaviour
         if (isBrakeInput)
         {
             // brake
-            carControl.SetNormalPedel(0f);
-            carControl.SetBreak(1f);
+            carControl.setGas(0f);
+            carControl.setBrake(1f);
         }
         else if (isAccelInput)
         {
             // gas
-            carControl.SetNormalPedel(1f);
+            carControl.setGas(1f);
         }
 
         // An external brake force above 0.1 overrides both the player's gas and the player's
@@ -533,8 +542,8 @@ public class RoarCar : MonoBehaviour
         // accelerating.
         if (brakeExternalForce > 0.1f)
         {
-            carControl.SetNormalPedel(0f);
-            carControl.SetBreak(brakeExternalForce);
+            carControl.setGas(0f);
+            carControl.setBrake(brakeExternalForce);
         }
 
         if (isHandBrakeInput)
@@ -614,7 +623,8 @@ public class RoarCar : MonoBehaviour
         IsBraking = isBrakeInput;
         IsStopping = isStopInput;
         IsHandBraking = isHandBrakeInput;
-        carControl.SetSteering(Steering);
+        carControl.setSteeringAngle(Steering);
+        steeringFilter.AddValue(Steering);
 
         // Steering is not cleared with the flags. It keeps its last value until a caller sets it
         // again.
@@ -703,7 +713,7 @@ public class RoarCar : MonoBehaviour
     public void ShiftUp()
     {
         // Gears are numbered from 1 up to gears.Count. A request past either end is dropped.
-        if (carControl.GetGear() >= carControl.gears.Count)
+        if (carControl._getCurrentGear() >= carControl.gearRatios.Count)
         {
             return;
         }
@@ -713,7 +723,7 @@ public class RoarCar : MonoBehaviour
 
     public void ShiftDown()
     {
-        if (carControl.GetGear() <= 1)
+        if (carControl._getCurrentGear() <= 1)
         {
             return;
         }
@@ -806,7 +816,7 @@ public class RoarCar : MonoBehaviour
     {
         if (null != carControl)
         {
-            carControl.Teleport(this.transform.position.x, this.transform.position.z, zDiff);
+            carControl.syncPosition(this.transform.position.x, this.transform.position.z, zDiff);
         }
     }
 
@@ -822,8 +832,8 @@ public class RoarCar : MonoBehaviour
         if (null != carControl)
         {
             link_collider.enabled = false;
-            carControl.Teleport(presentXPos, presentYPos, 30f);
-            while (carControl.IsTeleporting())
+            carControl.syncPosition(presentXPos, presentYPos, 30f);
+            while (carControl.isRepositioning())
             {
                 yield return null;
             }
@@ -873,7 +883,7 @@ public class RoarCar : MonoBehaviour
 
     public void ReTrySetting()
     {
-        carControl.Return();
+        carControl.ResetState();
     }
 
     public void FreeRun()

@@ -42,7 +42,15 @@ public class VehicleControl : MonoBehaviour {
 
 	public float maxNos = 25f;
 
+	public float maxAccel = 1f;
+
 	public Transform carBody;
+
+	/* Upgrade values, set by CarUpgradePack */
+	public float max_speed, grip_lateral, grip_front_longitudal, tempBoost, cornerFriction;
+	public float nitroBoostForce, driftSpeedRequirement, adrenaline_incPerSec;
+	public float battery_max = 100f;
+	public List<float> engineSoundGearLow, engineSoundGearHigh;
 
 	/* Private */
 	private float _rpmVelocity;		// Used by SmoothDamp
@@ -71,6 +79,8 @@ public class VehicleControl : MonoBehaviour {
 	private float _smoothRpm;
 	private bool _finished;
 	private float _nosFuel;
+	private bool _autoPilot;
+	private bool _freeRide;
 
 
 
@@ -82,12 +92,11 @@ public class VehicleControl : MonoBehaviour {
 		_lastPosition = transform.position;
 
 		// Gears are 1-based; index 0 of gearRatios is gear 1.
-		_changeGear(1);
-		_setRpm(idleRpm);
+		ResetState();
 
 		// In single mode physics stays frozen until the countdown coroutine sets _gameready; other
 		// modes start at once.
-		if(GameManager.GameMode==GameManager.MODE.single)
+		if(GameManager.CurrGameMode()==GameManager.enGameMode.Arcade)
 		StartCoroutine(waitForStart());
 
 		// Starting at minSpeed, then running _decelerate, gives an rpm that matches gear 1 before
@@ -97,7 +106,7 @@ public class VehicleControl : MonoBehaviour {
 	}
 
 	private IEnumerator waitForStart() {
-		while(!RaceCountdown.IsFinished()) {
+		while(GameManager.instance.getAI() == GameManager.AISpeed.Ready) {
 			yield return null;
 		}
 		_gameready = true;
@@ -116,7 +125,9 @@ public class VehicleControl : MonoBehaviour {
 
 		if(isFinished()) return;
 
-		if(GameManager.GameMode==GameManager.MODE.single && !_gameready) return;
+		if(GameManager.CurrGameMode()==GameManager.enGameMode.Arcade && !_gameready) return;
+
+		if(_autoPilot) setGas(maxAccel);
 
 		// While a sync coroutine runs, speed and rpm are left alone so that the values it sets are
 		// not overwritten.
@@ -135,6 +146,7 @@ public class VehicleControl : MonoBehaviour {
 
 		// At a track border, steering further outward is cancelled, while steering back inward
 		// still works.
+		if(!_freeRide)
 		if(transform.position.x < GameManager.currentTrack.borderLeft && _angle < 0.0f) _angle = 0;
 		else if(transform.position.x > GameManager.currentTrack.borderRight && _angle > 0.0f) _angle = 0;
 
@@ -186,6 +198,25 @@ public class VehicleControl : MonoBehaviour {
 
 	public float getNitro() { return _nitro; }
 	public void setNitro(float var) { _nitro = var; }
+
+	/* A held hand brake brakes at least as hard as its value */
+	public void SetHandBrake(float var) { if(var > getBrake()) setBrake(var); }
+
+	public float GetTorque() { return accelForce*_gearRatio()*_getGearPower(_getCurrentGear())*getGas(); }
+
+	/* From then on the car holds full gas by itself */
+	public void SetAutoPilot() { _autoPilot = true; }
+
+	/* Free ride ignores the track borders */
+	public void setFreeRide(bool var) { _freeRide = var; }
+
+	/* Back to the starting state: gear 1, idle rpm, minSpeed, not finished */
+	public void ResetState() {
+		_changeGear(1);
+		_setRpm(idleRpm);
+		_setSpeed(minSpeed);
+		setFinished(false);
+	}
 
 	/* Functions */
 	private void _automatingGearShift() {

@@ -85,7 +85,7 @@ public class CarRepository : MonoBehaviour
         return null;
     }
 
-    public NetEntity spawnMCar(string name)
+    public RtmPlayerSync spawnMCar(string name)
     {
         // Unknown names fall back to the default car; the literal duplicates DefaultCar.
         if (!carDict.ContainsKey(name))
@@ -98,7 +98,7 @@ public class CarRepository : MonoBehaviour
             if (null != prefab)
             {
                 prefab.name = carDict[name].carName;
-                return prefab.GetComponent<NetEntity>();
+                return prefab.GetComponent<RtmPlayerSync>();
             }
         }
         return null;

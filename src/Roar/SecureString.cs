@@ -1,4 +1,5 @@
 using UnityEngine;
+using VehicleSystem;
 using System;
 using System.Collections.Generic;
 

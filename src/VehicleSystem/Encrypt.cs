@@ -6,11 +6,11 @@ namespace VehicleSystem
     /// Encode: XOR with a repeating key plus key length, written as 8-bit groups, then emitted per
     /// 4-bit nibble as alphabet[nibble*4 + shift], with shift cycling 0 to 3.
     /// </summary>
-    internal static class StringCipher
+    internal static class Encrypt
     {
         private const string _alphabet = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijk.mnopqrstuvwxyz-123456789+/=";
 
-        public static string Encode(string value, string key)
+        public static string encrypt(string value, string key)
         {
             int keyIndex = 0;
             string buffer = "";
@@ -38,7 +38,7 @@ namespace VehicleSystem
             return result;
         }
 
-        public static string Decode(string value, string key)
+        public static string decrypt(string value, string key)
         {
             int keyIdx = 0;
             string result = "";

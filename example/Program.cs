@@ -1,0 +1,118 @@
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// The start: does the engine's part for the game's scripts. It opens the garage, reads the
+/// player's input as lines and prints what the screen shows after each one.
+/// </summary>
+public static class Program
+{
+    public static void Main()
+    {
+        string dataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+        if (string.IsNullOrEmpty(dataPath))
+        {
+            dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".racinggame");
+        }
+        Engine.Reset(dataPath);
+        Scenes.Register();
+        Engine.LoadScene(Scenes.Garage);
+        Engine.RunFrames(2);
+        Console.Write(Show());
+
+        string line;
+        while (!Engine.quit && null != (line = Console.ReadLine()))
+        {
+            Console.WriteLine("> " + line);
+            Run(line.Trim());
+            Console.Write(Show());
+        }
+        Engine.Reset(dataPath);
+    }
+
+    /// <summary>
+    /// Carries out one input line: press NAME, key KEYCODE, axis NAME VALUE, type TEXT or
+    /// wait SECONDS.
+    /// </summary>
+    public static void Run(string line)
+    {
+        string[] words = line.Split(new[] { ' ' }, 2);
+        string arg = words.Length > 1 ? words[1] : string.Empty;
+        switch (words[0])
+        {
+            case "press":
+                // A touch reaches only a shown widget, as NGUI's does.
+                GameObject button = GameObject.Find(arg);
+                if (null == button)
+                {
+                    Console.WriteLine("nothing to press: " + arg);
+                    return;
+                }
+                button.SendMessage("OnPress", true);
+                button.SendMessage("OnPress", false);
+                Engine.RunFrames(1);
+                break;
+            case "key":
+                Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+                Engine.RunFrames(2);
+                break;
+            case "axis":
+                string[] parts = arg.Split(' ');
+                float value = float.Parse(parts[1], CultureInfo.InvariantCulture);
+                Input.SetAxis(parts[0], value);
+                Input.SetButton(parts[0], value != 0f);
+                Engine.RunFrames(1);
+                break;
+            case "type":
+                if (null != TouchScreenKeyboard.current)
+                {
+                    TouchScreenKeyboard.current.text = arg;
+                    TouchScreenKeyboard.current.done = true;
+                }
+                Engine.RunFrames(1);
+                break;
+            case "wait":
+                Engine.RunSeconds(float.Parse(arg, CultureInfo.InvariantCulture));
+                break;
+            default:
+                Console.WriteLine("unknown input: " + line);
+                break;
+        }
+    }
+
+    /// <summary>
+    /// What the screen shows: the scene, the open panels, each visible label and, in a race, the
+    /// player car's state.
+    /// </summary>
+    public static string Show()
+    {
+        StringWriter screen = new StringWriter(CultureInfo.InvariantCulture);
+        screen.WriteLine("scene: " + Application.loadedLevelName);
+        string panels = string.Empty;
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+        {
+            if (t.name.EndsWith("Panel"))
+            {
+                panels += " " + t.name;
+            }
+        }
+        screen.WriteLine("panels:" + panels);
+        foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
+        {
+            if (!string.IsNullOrEmpty(label.text))
+            {
+                screen.WriteLine("  " + label.name + ": " + label.text);
+            }
+        }
+        if (null != GameManager.instance && null != GameManager.instance.playerCar)
+        {
+            RoarCar car = GameManager.instance.playerCar;
+            screen.WriteLine(string.Format(CultureInfo.InvariantCulture,
+                "race: {0}, {1:0} km/h, gear {2}, rpm {3}, distance {4:0.0}, time {5:0.00}",
+                GameManager.instance.getAI(), car.Kmh, car.Gear, car.RPM, car.Distance, car.RunningTime));
+        }
+        return screen.ToString();
+    }
+}
