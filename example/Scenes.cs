@@ -196,23 +196,27 @@ public static class Scenes
         {
             GameObject car = Traffic(Blank("Traffic" + i, null));
             car.transform.position = new Vector3(-3f + 3f * (i % 3), 0f, 40f + 30f * i);
-            car.GetComponent<CarAI>().setNumber(i);
+            car.GetComponent<CarAI>().setNumber(i + 1);
         }
 
         GameObject ghost = Blank("Ghost", null);
         ghost.AddComponent<CarRecordPlayer>().ghostParticle = Blank("GhostParticle", ghost.transform);
 
         GameObject managerObject = Blank("GameManager", null);
+        managerObject.SetActive(false);
         GameManager manager = managerObject.AddComponent<GameManager>();
         manager.track.borderLeft = -6f;
         manager.track.borderRight = 6f;
         manager.mainCamera = camera;
         manager.hitEffect = Engine.Prefab("HitEffect");
+        managerObject.SetActive(true);
     }
 
     static GameObject Traffic(GameObject car)
     {
-        car.AddComponent<Collider>().size = new Vector3(2f, 1.5f, 4f);
+        Collider box = car.AddComponent<Collider>();
+        box.size = new Vector3(2f, 1.5f, 4f);
+        box.center = new Vector3(0f, 0.75f, 0f);
         CarAI ai = car.AddComponent<CarAI>();
         ai.brakeLights = Blank("BrakeLights", car.transform);
         ai.blinkerLeft = Blank("BlinkerLeft", car.transform);
@@ -224,9 +228,9 @@ public static class Scenes
         return car;
     }
 
-    static Renderer Body(GameObject car)
+    static Renderer Body(Transform parent)
     {
-        Renderer body = Blank("Body", car.transform).AddComponent<Renderer>();
+        Renderer body = Blank("Body", parent).AddComponent<Renderer>();
         body.materials = new Material[] { new Material() };
         return body;
     }
@@ -238,10 +242,13 @@ public static class Scenes
         car.AddComponent<Rigidbody>();
         Collider collider = car.AddComponent<Collider>();
         collider.size = new Vector3(2f, 1.5f, 4f);
+        collider.center = new Vector3(0f, 0.75f, 0f);
 
-        Renderer body = Body(car);
+        // VehicleControl leans the chassis; RoarCar rolls the body on it.
+        Transform chassis = Blank("Chassis", car.transform).transform;
+        Renderer body = Body(chassis);
         VehicleControl control = car.AddComponent<VehicleControl>();
-        control.carBody = body.transform;
+        control.carBody = chassis;
         control.gearRatios = new List<float> { 3.5f, 2.5f, 1.8f, 1.4f, 1.1f, 0.9f };
         control.gearPowers = new List<float> { 1f, 1f, 1f, 1f, 1f, 1f };
 
@@ -294,7 +301,7 @@ public static class Scenes
         GameObject car = Engine.Prefab(name);
         car.AddComponent<RtmPlayerSync>();
         RemoteCar remote = car.AddComponent<RemoteCar>();
-        remote.bodyRender = Body(car);
+        remote.bodyRender = Body(car.transform);
         remote.轮前左 = Blank("WheelFL", car.transform).transform;
         remote.轮前右 = Blank("WheelFR", car.transform).transform;
         remote.轮后左 = Blank("WheelRL", car.transform).transform;
