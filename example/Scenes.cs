@@ -33,7 +33,7 @@ public static class Scenes
         new[] { "m_FreeCoinPanel", "m_FreeCoinYes", "m_FreeCoinNo" },
         new[] { "m_InstallGamePanel", "m_InstallGameYes", "m_InstallGameNo" },
         new[] { "m_OptionsPanel", "m_Music", "m_MasterVolume", "m_AutoManual", "m_OptionsClose" },
-        new[] { "m_SavedGamesPanel", "m_SaveToCloud", "m_LoadFromCloud", "m_SavedGamesClose", "m_Local", "m_Cloud" },
+        new[] { "m_SavedGamesPanel", "m_SaveToCloud", "m_LoadFromCloud", "m_SavedGamesClose", "m_LocalCa", "m_CloudCa" },
         new[] { "m_CloudConfirmationPanel", "m_CloudConfirmation" },
         new[] { "m_GameModePanel", "m_GameMode" },
         new[] { "m_TrackSelectionPanel", "m_TrackSelection" },

@@ -73,7 +73,7 @@ public static class PlayerProfile
 
     public static string GetPlayerName()
     {
-        return SecureString.decrypt(Read(kPlayerName), "Player");
+        return SecureString.decrypt(Read(kPlayerName), string.Empty);
     }
 
     public static void SetPlayerName(string playerName)

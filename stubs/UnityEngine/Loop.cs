@@ -30,14 +30,15 @@ public static class Engine
     static double now, fixedNow;
     static int frame, fixedSteps;
 
-    // All objects go without messages; all else starts over, with PlayerPrefs read from dataPath.
+    // All objects are destroyed, as when the player quits; all else starts over, with PlayerPrefs
+    // read from dataPath.
     public static void Reset(string dataPath)
     {
-        if (Application.s_DataPath != null)
+        if (Application.s_DataPath != null && System.IO.Directory.Exists(Application.s_DataPath))
         {
             PlayerPrefs.Save();
         }
-        objects.ForEach(go => go.components.ForEach(c => c.destroyed = go.destroyed = true));
+        objects.FindAll(go => go.transform.m_Parent is null).ForEach(DestroyNow);
         objects.Clear();
         loads.Clear();
         coroutines.Clear();
