@@ -239,11 +239,6 @@ public class GameManager : MonoBehaviour
         collisions++;
     }
 
-    public int getCollisions()
-    {
-        return collisions;
-    }
-
     /// <summary>
     /// A hard hit ends the race and fails it; a soft one is a penalty.
     /// </summary>

@@ -216,6 +216,7 @@ public class VehicleControl : MonoBehaviour {
 		_setRpm(idleRpm);
 		_setSpeed(minSpeed);
 		setFinished(false);
+		_decelerate();
 	}
 
 	/* Functions */
