@@ -4,12 +4,13 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// The start: does the engine's part for the game's scripts. It opens the garage, reads the
-/// player's input as lines and prints what the screen shows after each one.
+/// The start: does the engine's part for the game's scripts. It opens the scene its argument
+/// names, the garage by default, reads the player's input as lines and prints what the screen
+/// shows after each one.
 /// </summary>
 public static class Program
 {
-    public static void Main()
+    public static void Main(string[] args)
     {
         string dataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
         if (string.IsNullOrEmpty(dataPath))
@@ -18,7 +19,7 @@ public static class Program
         }
         Engine.Reset(dataPath);
         Scenes.Register();
-        Engine.LoadScene(Scenes.Garage);
+        Engine.LoadScene(args.Length > 0 ? args[0] : Scenes.Garage);
         Engine.RunFrames(2);
         Console.Write(Show());
 
@@ -112,6 +113,15 @@ public static class Program
             screen.WriteLine(string.Format(CultureInfo.InvariantCulture,
                 "race: {0}, {1:0} km/h, gear {2}, rpm {3}, distance {4:0.0}, time {5:0.00}",
                 GameManager.instance.getAI(), car.Kmh, car.Gear, car.RPM, car.Distance, car.RunningTime));
+        }
+        VehicleSystem.VehicleController rig = UnityEngine.Object.FindObjectOfType<VehicleSystem.VehicleController>();
+        if (null != rig)
+        {
+            Camera view = Array.Find(rig.cameras, c => c.enabled);
+            screen.WriteLine(string.Format(CultureInfo.InvariantCulture,
+                "vehicle: {0:0} km/h, rear torque {1:0}, front steer {2:0.0}, brake light {3:0.0}, camera {4} fov {5:0.0}, engine pitch {6:0.00}",
+                rig.GetComponent<Rigidbody>().velocity.magnitude * 3.6f, rig.wheel_RR.motorTorque, rig.wheel_LF.steerAngle,
+                rig.brakeIntensity.a, view.name, view.fieldOfView, rig.GetComponent<AudioSource>().pitch));
         }
         return screen.ToString();
     }

@@ -2,24 +2,28 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using VehicleSystem;
 
 /// <summary>
-/// The scenes that the engine would load from its scene files: the garage and the three race
-/// tracks, built from the game's own components. Blank objects stand in for the art.
+/// The scenes that the engine would load from its scene files: the garage, the three race
+/// tracks and the VehicleSystem rig, built from the game's own components. Blank objects stand in
+/// for the art.
 /// </summary>
 public static class Scenes
 {
     public const string Garage = "garage";
+    public const string Vehicle = "vehicle";
 
     public static readonly string[] Tracks = { "road1", "t1", "s" };
 
     // The garage's cars: name, price and the speed, handling, braking and nitro stats with their
-    // maximums, as fractions of the stat bar.
+    // maximums, as fractions of the stat bar; then the race car's pack: its engine force and nitro
+    // capacity, in line with its speed and nitro stats.
     static readonly object[][] GarageCars =
     {
-        new object[] { CarRepository.DefaultCar, 0, 0.5f, 0.8f, 0.4f, 0.7f, 0.5f, 0.9f, 0.3f, 0.6f },
-        new object[] { "GT", 3000, 0.6f, 0.9f, 0.5f, 0.8f, 0.4f, 0.8f, 0.4f, 0.7f },
-        new object[] { "RS", 9000, 0.7f, 1f, 0.6f, 0.9f, 0.6f, 0.9f, 0.5f, 0.8f },
+        new object[] { CarRepository.DefaultCar, 0, 0.5f, 0.8f, 0.4f, 0.7f, 0.5f, 0.9f, 0.3f, 0.6f, 1000f, 30f },
+        new object[] { "GT", 3000, 0.6f, 0.9f, 0.5f, 0.8f, 0.4f, 0.8f, 0.4f, 0.7f, 1200f, 40f },
+        new object[] { "RS", 9000, 0.7f, 1f, 0.6f, 0.9f, 0.6f, 0.9f, 0.5f, 0.8f, 1400f, 50f },
     };
 
     // Each overlay or panel of the garage and the prefixes of the fields that sit in it.
@@ -58,6 +62,7 @@ public static class Scenes
         {
             Engine.RegisterScene(track, BuildRace);
         }
+        Engine.RegisterScene(Vehicle, BuildVehicle);
     }
 
     static GameObject Blank(string name, Transform parent)
@@ -182,7 +187,7 @@ public static class Scenes
         {
             Roar.CarRep rep = new Roar.CarRep();
             rep.carName = (string)spec[0];
-            rep.prefab = PlayerCar(rep.carName);
+            rep.prefab = PlayerCar(rep.carName, (float)spec[10], (float)spec[11]);
             rep.mprefab = RemoteCarPrefab(rep.carName);
             repository.cars.Add(rep);
         }
@@ -235,7 +240,7 @@ public static class Scenes
         return body;
     }
 
-    static GameObject PlayerCar(string name)
+    static GameObject PlayerCar(string name, float forcePowerRatio, float nitroCapacity)
     {
         GameObject car = Engine.Prefab(name);
         car.layer = 11;
@@ -285,7 +290,8 @@ public static class Scenes
 
         CarUpgradePack pack = car.AddComponent<CarUpgradePack>();
         pack.carMass = 1200f;
-        pack.nitroCapacity = 30f;
+        pack.forcePowerRatio = forcePowerRatio;
+        pack.nitroCapacity = nitroCapacity;
         pack.batteryPower = 100f;
 
         car.AddComponent<CarRecorder>();
@@ -310,5 +316,60 @@ public static class Scenes
         remote.speedBoost = Blank("SpeedBoost", car.transform);
         remote.rank = Blank("Rank", car.transform).AddComponent<UILabel>();
         return car;
+    }
+
+    // The VehicleSystem rig, built inactive, then activated: a car on four wheel colliders with its
+    // sound, and two cameras (0: the chase camera, 1: the interior one).
+    public static void BuildVehicle()
+    {
+        GameObject root = Blank("Car", null), view = Blank("ChaseCamera", null);
+        root.SetActive(false);
+        view.SetActive(false);
+        root.AddComponent<Rigidbody>().mass = 1000f;
+        VehicleController car = root.AddComponent<VehicleController>();
+        car.brakeForce = 2000f;
+        car.wheel_LF = Wheel("WheelLF", root.transform, -0.8f, 1.3f);
+        car.wheel_RF = Wheel("WheelRF", root.transform, 0.8f, 1.3f);
+        car.wheel_LR = Wheel("WheelLR", root.transform, -0.8f, -1.3f);
+        car.wheel_RR = Wheel("WheelRR", root.transform, 0.8f, -1.3f);
+        car.wheel_LF_mesh = Blank("MeshLF", root.transform);
+        car.wheel_RF_mesh = Blank("MeshRF", root.transform);
+        car.wheel_LR_mesh = Blank("MeshLR", root.transform);
+        car.wheel_RR_mesh = Blank("MeshRR", root.transform);
+        car.centerOfMass = Blank("CenterOfMass", root.transform).transform;
+        car.steeringWheel = Blank("SteeringWheel", root.transform).transform;
+        car.speedometerNeedle = Blank("Needle", root.transform);
+        car.brakeLights = new[] { Blank("BrakeLightL", root.transform), Blank("BrakeLightR", root.transform) };
+        foreach (GameObject light in car.brakeLights)
+        {
+            light.AddComponent<Renderer>().material.SetColor("_TintColor", new Color(1f, 0f, 0f, 0.3f));
+        }
+        Camera inside = Blank("InteriorCamera", root.transform).AddComponent<Camera>();
+        inside.enabled = false;
+        inside.gameObject.AddComponent<AudioListener>().enabled = false;
+        view.AddComponent<AudioListener>();
+        car.cameras = new[] { view.AddComponent<Camera>(), inside };
+
+        VehicleSound sound = root.AddComponent<VehicleSound>();
+        sound.VehicleControl = car;
+        sound.rpmgage = Blank("RpmNeedle", root.transform);
+        sound.rpmgage2 = Blank("RpmNeedle2", root.transform);
+        sound.averageSpeed = new[] { 0f, 5f, 55f, 105f };
+        sound.engineSound = sound.engineActiveSound = sound.wheelspinningSound = new AudioClip();
+
+        VehicleCameraController chase = view.AddComponent<VehicleCameraController>();
+        chase.target = root.transform;
+        chase.height = 2f;
+        chase.collisionLayer = 1 << 8;
+        root.SetActive(true);
+        view.SetActive(true);
+    }
+
+    static WheelCollider Wheel(string name, Transform car, float x, float z)
+    {
+        WheelCollider wheel = Blank(name, car).AddComponent<WheelCollider>();
+        wheel.transform.localPosition = new Vector3(x, 0.35f, z);
+        wheel.radius = 0.35f;
+        return wheel;
     }
 }

@@ -7,7 +7,14 @@ public class CarGaragePosition : MonoBehaviour
 {
     public float surf = 0;
     public int m_NCost;
-    public float m_FSpeed, m_FSpeedMax, m_FHand, m_FHandMax, m_FBrakes, m_FBrakesMax, m_FNitro, m_FNitroMax;
+    public float m_FSpeed;
+    public float m_FSpeedMax;
+    public float m_FHand;
+    public float m_FHandMax;
+    public float m_FBrakes;
+    public float m_FBrakesMax;
+    public float m_FNitro;
+    public float m_FNitroMax;
     public UILabel m_LicensePlateLabel;
 	// Use this for initialization
 	void Start ()

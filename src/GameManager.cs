@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using System;
 using System.Collections;
 using System.Globalization;
@@ -34,6 +35,11 @@ public class GameManager : MonoBehaviour
     public float countdown = 3f;
 
     public float crashSpeedKmh = 50f;
+
+    // Long enough for CarRecorder to save the best run, one second after the end.
+    public float endPause = 3f;
+
+    public string garageScene = "garage";
 
     public GameObject hitEffect;
 
@@ -102,6 +108,7 @@ public class GameManager : MonoBehaviour
             GooglePlayManager.Instance.AddMessageReceivedListener(OnRoomMessage);
             GooglePlayManager.Instance.AddMessageReceivedListener(Roar.TrafficSync.OnMessage);
         }
+        playerControl.fillNos();
         StartCoroutine(RaceCountdown());
     }
 
@@ -140,6 +147,7 @@ public class GameManager : MonoBehaviour
             playerCar.PressBrake();
         }
         playerCar.Steering = Input.GetAxis("Horizontal");
+        playerControl.setNitro(Input.GetButton("Fire1") ? 1f : 0f);
         if (Input.GetButton("Jump"))
         {
             playerCar.PressHandBrake();
@@ -156,7 +164,8 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// In multiplayer: "state;carName;x;y;z;crash;club;boost;handle", with club set when a
-    /// collision was counted since the last step.
+    /// collision was counted since the last step and handle the front wheels' angle in degrees,
+    /// right positive.
     /// </summary>
     void FixedUpdate()
     {
@@ -168,7 +177,7 @@ public class GameManager : MonoBehaviour
         bool boost = playerControl.getNitro() > 0f && playerControl.getNosFuel() > 0f;
         GooglePlayManager.Instance.SendMessageToAll(string.Format(CultureInfo.InvariantCulture,
             "state;{0};{1};{2};{3};{4};{5};{6};{7}", playerCar.name, pos.x, pos.y, pos.z,
-            playerCar.IsBraking ? 1 : 0, collisions != sentCollisions ? 1 : 0, boost ? 1 : 0, playerCar.Steering));
+            playerCar.IsBraking ? 1 : 0, collisions != sentCollisions ? 1 : 0, boost ? 1 : 0, -playerCar.SteeringWheelAngle));
         sentCollisions = collisions;
     }
 
@@ -190,6 +199,26 @@ public class GameManager : MonoBehaviour
         {
             remoteCar.Receive(fields);
         }
+    }
+
+    /// <summary>
+    /// After the pause: a multiplayer first place among two or more counts as an online win and
+    /// the room is left; then the garage opens in upgrade mode.
+    /// </summary>
+    IEnumerator BackToGarage()
+    {
+        yield return new WaitForSeconds(endPause);
+        if (CurrGameMode() == enGameMode.Multiplayer && null != GooglePlayManager.Instance)
+        {
+            string[] rank = _02_传送带.wl.GetRank().Split('/');
+            if (rank[0] == "1" && int.Parse(rank[1]) > 1)
+            {
+                PlayerProfile.SetOnlineWins(PlayerProfile.GetOnlineWins() + 1);
+            }
+            GooglePlayManager.Instance.LeaveRoom();
+        }
+        GarageManager.SetUpgradeMode(true);
+        SceneManager.LoadSceneAsync(garageScene);
     }
 
     public AISpeed getAI()
@@ -250,6 +279,7 @@ public class GameManager : MonoBehaviour
             {
                 ai = AISpeed.MainRaceEnd;
                 mainRaceTime = Time.time;
+                StartCoroutine(BackToGarage());
             }
             if (null != onGameFailed)
             {

@@ -47,10 +47,17 @@ public class VehicleControl : MonoBehaviour {
 	public Transform carBody;
 
 	/* Upgrade values, set by CarUpgradePack */
-	public float max_speed, grip_lateral, grip_front_longitudal, tempBoost, cornerFriction;
-	public float nitroBoostForce, driftSpeedRequirement, adrenaline_incPerSec;
+	public float max_speed;
+	public float grip_lateral;
+	public float grip_front_longitudal;
+	public float tempBoost;
+	public float cornerFriction;
+	public float nitroBoostForce;
+	public float driftSpeedRequirement;
+	public float adrenaline_incPerSec;
 	public float battery_max = 100f;
-	public List<float> engineSoundGearLow, engineSoundGearHigh;
+	public List<float> engineSoundGearLow;
+	public List<float> engineSoundGearHigh;
 
 	/* Private */
 	private float _rpmVelocity;		// Used by SmoothDamp
@@ -92,7 +99,8 @@ public class VehicleControl : MonoBehaviour {
 		_lastPosition = transform.position;
 
 		// Gears are 1-based; index 0 of gearRatios is gear 1.
-		ResetState();
+		_changeGear(1);
+		_setRpm(idleRpm);
 
 		// In single mode physics stays frozen until the countdown coroutine sets _gameready; other
 		// modes start at once.

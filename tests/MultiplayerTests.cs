@@ -65,13 +65,12 @@ public class MultiplayerTests : GameTest
         Input("wait 1");
         Assert.Equal(before + 50, sent.Count);
         Input("wait 2");
-        car.GetComponent<VehicleControl>().fillNos();
-        car.GetComponent<VehicleControl>().setNitro(1f);
+        Input("axis Fire1 1");
         Input("axis Horizontal 0.5");
         Input("axis Vertical -1");
-        Input("wait 0.1");
+        Input("wait 0.2");
         string[] state = sent[sent.Count - 1].Split(';');
-        Assert.Equal(new[] { "state", "G6", "1", "0", "1", "0.5" }, state.Where((f, i) => i < 2 || i > 4));
+        Assert.Equal(new[] { "state", "G6", "1", "0", "1", "22.5" }, state.Where((f, i) => i < 2 || i > 4));
         Assert.InRange(car.transform.position.z - float.Parse(state[4], CultureInfo.InvariantCulture), 0f, 0.5f);
 
         room.ReceiveFromOpponent("state;RS;1");

@@ -46,9 +46,10 @@ public class RaceTests : GameTest
         VehicleControl control = car.GetComponent<VehicleControl>();
         Assert.Equal("GT", car.name);
         Assert.Single(UnityEngine.Object.FindObjectsOfType<RoarCar>());
-        Assert.Equal(30f, control.maxNos);
+        Assert.Equal(40f, control.maxNos);
+        Assert.Equal(40f, control.getNosFuel());
         Assert.Equal(1200f, car.vehicleMass);
-        Assert.Equal(1000f, control.accelForce);
+        Assert.Equal(1200f, control.accelForce);
         Assert.Same(car.transform, GameManager.instance.getMainCamera().GetComponent<CarCamera>().follow);
         Input("axis Vertical 1");
         Input("wait 2.9");
@@ -193,6 +194,39 @@ public class RaceTests : GameTest
         Assert.Equal(time, car.RunningTime);
         Assert.False(slow.gameObject.activeSelf);
         Assert.Equal(1, penalties);
+    }
+
+    /// <summary>
+    /// A pause after the end, the garage opens in upgrade mode (no interstitial); a multiplayer
+    /// first place of two, in a race ended by a hard hit, adds one online win and leaves the room.
+    /// </summary>
+    [Fact]
+    public void RaceEndReturnsToTheGarageInUpgradeModeAndCountsAnOnlineWin()
+    {
+        OpenGarage();
+        int ads = AdmobHandler.shownCount;
+        StartRace();
+        Crash(40f);
+        Assert.Equal("road1", Application.loadedLevelName);
+        Input("wait 2");
+        Assert.Equal(Scenes.Garage, Application.loadedLevelName);
+        Assert.Equal(ads, AdmobHandler.shownCount);
+        Assert.Equal(0, PlayerProfile.GetOnlineWins());
+
+        GooglePlayManager room = GooglePlayManager.Instance;
+        room.Connect();
+        GooglePlayManager.StartQuickMatch(0);
+        GameManager.SetGameMode(GameManager.enGameMode.Multiplayer);
+        StartRace();
+        room.ReceiveFromOpponent("state;GT;0;0;-10;0;0;0;0");
+        Input("wait 3");
+        GameManager.instance.trafficHit(true);
+        Input("wait 2.9");
+        Assert.True(room.IsInRoom());
+        Input("wait 0.2");
+        Assert.Equal(Scenes.Garage, Application.loadedLevelName);
+        Assert.Equal(1, PlayerProfile.GetOnlineWins());
+        Assert.False(room.IsInRoom());
     }
 
     [Fact]
@@ -345,11 +379,6 @@ public class RaceTests : GameTest
         RoarCar car = StartRace();
         VehicleControl control = car.GetComponent<VehicleControl>();
         Input("wait 3");
-        control.nosup();
-        Assert.Equal(4f, control.getNosFuel());
-        control.fillNos();
-        control.nosup();
-        Assert.Equal(30f, control.getNosFuel());
         float speed = car.Speed;
         Input("axis Vertical 1");
         Input("wait 0.3");
@@ -358,13 +387,19 @@ public class RaceTests : GameTest
         Input("wait 0.5");
         Assert.Equal(30f, control.getNosFuel());
         speed = car.Speed;
-        control.setNitro(1f);
+        Input("axis Fire1 1");
+        Assert.Equal(1f, control.getNitro());
         Input("axis Vertical 1");
         Input("wait 0.3");
         Assert.InRange((car.Speed - speed) / plain, 1.6f, 2.1f);
         Assert.InRange(control.getNosFuel(), 25f, 27f);
         Input("axis Vertical 0");
-        control.setNitro(0f);
+        Input("axis Fire1 0");
+        Assert.Equal(0f, control.getNitro());
+        control.nosup();
+        Assert.InRange(control.getNosFuel(), 29f, 30f);
+        control.nosup();
+        Assert.Equal(30f, control.getNosFuel());
 
         control.syncPosition(3f, 50f, 90f);
         control.syncPosition(-3f, 90f, 30f);

@@ -4,128 +4,130 @@ using Xunit;
 
 public class VehicleSystemTests : GameTest
 {
-    private VehicleController car;
-    private VehicleSound sound;
-    private VehicleCameraController chase;
-    private Rigidbody body;
+    private readonly VehicleController car;
+    private readonly Rigidbody body;
 
     /// <summary>
-    /// The rig as a scene holds it, built inactive, then activated; camera 0 is the chase camera.
+    /// The start's "vehicle" scene, standing; camera 0 is the chase camera.
     /// </summary>
-    private void Build()
+    public VehicleSystemTests()
     {
-        GameObject root = new GameObject("Car"), view = new GameObject("ChaseCamera");
-        root.SetActive(false);
-        view.SetActive(false);
-        GameObject Part(string name)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.parent = root.transform;
-            return go;
-        }
-        body = root.AddComponent<Rigidbody>();
-        car = root.AddComponent<VehicleController>();
-        car.wheel_LF = Part("WheelLF").AddComponent<WheelCollider>();
-        car.wheel_RF = Part("WheelRF").AddComponent<WheelCollider>();
-        car.wheel_LR = Part("WheelLR").AddComponent<WheelCollider>();
-        car.wheel_RR = Part("WheelRR").AddComponent<WheelCollider>();
-        car.wheel_LF_mesh = Part("MeshLF");
-        car.wheel_RF_mesh = Part("MeshRF");
-        car.wheel_LR_mesh = Part("MeshLR");
-        car.wheel_RR_mesh = Part("MeshRR");
-        car.centerOfMass = Part("CenterOfMass").transform;
-        car.steeringWheel = Part("SteeringWheel").transform;
-        car.speedometerNeedle = Part("Needle");
-        car.brakeLights = new[] { Part("BrakeLightL"), Part("BrakeLightR") };
-        foreach (GameObject light in car.brakeLights)
-        {
-            light.AddComponent<Renderer>().material.SetColor("_TintColor", new Color(1f, 0f, 0f, 0.3f));
-        }
-        Camera inside = Part("InteriorCamera").AddComponent<Camera>();
-        inside.enabled = false;
-        inside.gameObject.AddComponent<AudioListener>().enabled = false;
-        view.AddComponent<AudioListener>();
-        car.cameras = new[] { view.AddComponent<Camera>(), inside };
+        Engine.LoadScene(Scenes.Vehicle);
+        car = Object.FindObjectOfType<VehicleController>();
+        body = car.GetComponent<Rigidbody>();
+    }
 
-        sound = root.AddComponent<VehicleSound>();
-        sound.VehicleControl = car;
-        sound.rpmgage = Part("RpmNeedle");
-        sound.rpmgage2 = Part("RpmNeedle2");
-        sound.averageSpeed = new[] { 0f, 5f, 55f, 105f };
-        sound.engineSound = sound.engineActiveSound = sound.wheelspinningSound = new AudioClip();
-
-        chase = view.AddComponent<VehicleCameraController>();
-        chase.target = root.transform;
-        chase.height = 2f;
-        chase.collisionLayer = 1 << 8;
-        root.SetActive(true);
-        view.SetActive(true);
+    private float Kmh()
+    {
+        return body.velocity.magnitude * 3.6f;
     }
 
     /// <summary>
-    /// Rear torque = 1000 × Vertical − 0.2 × km/h², no reverse above 20 km/h; steering shrinks with speed.
+    /// Along the car's own forward axis, in m/s: negative when it goes backward.
+    /// </summary>
+    private float Ahead()
+    {
+        return (Quaternion.Inverse(car.transform.rotation) * body.velocity).z;
+    }
+
+    /// <summary>
+    /// Rear torque = 1000 × Vertical less the drag, 0.2 × km/h², so the car speeds up toward
+    /// about 70 km/h; the front wheels steer less with speed and turn the car.
     /// </summary>
     [Fact]
     public void InputDrivesAndSteersWheels()
     {
-        Build();
-        body.velocity = Vector3.forward * 5f;
-        Input("axis Horizontal 1");
-        Input("axis Vertical -0.5");
-        Engine.RunFrames(2);
-        Assert.Equal(-500f - 64.8f, car.wheel_RR.motorTorque, 2);
+        Input("axis Vertical 1");
+        Assert.Equal(1000f, car.wheel_RR.motorTorque);
         Assert.Equal(car.wheel_RR.motorTorque, car.wheel_LR.motorTorque);
         Assert.Equal(0f, car.wheel_LF.motorTorque);
-        Assert.Equal(32f - 31f / 9f, car.wheel_LF.steerAngle, 3);
+        Input("wait 3");
+        float kmh = Kmh();
+        Assert.InRange(kmh, 40f, 60f);
+        Assert.Equal(0.2f * kmh * kmh, car.drag, 0.02f * car.drag);
+        Assert.Equal(1000f - car.drag, car.wheel_LR.motorTorque, 2);
+        Assert.Equal(new Vector3(0f, 0f, car.transform.position.z), car.transform.position);
+
+        Input("axis Horizontal 1");
+        Assert.Equal(Mathf.Lerp(32f, 1f, Field<float>(car, "_speedValue") / 3.6f / 45f), car.wheel_LF.steerAngle, 3);
         Assert.Equal(car.wheel_LF.steerAngle, car.wheel_RF.steerAngle);
         Assert.Equal(0f, car.wheel_RR.steerAngle);
-
-        body.velocity = Vector3.forward * 10f;
-        Engine.RunFrames(2);
-        Assert.Equal(-259.2f, car.wheel_LR.motorTorque, 2);
-        Assert.Equal(32f - 62f / 9f, car.wheel_RF.steerAngle, 3);
-        Input("axis Vertical 1");
+        Input("wait 1");
+        Assert.InRange(Kmh(), kmh, 70.8f);
+        Assert.InRange(car.wheel_LF.steerAngle, 1f, 32f - 31f * kmh / 162f);
+        Assert.InRange(car.transform.eulerAngles.y, 30f, 180f);
+        Assert.True(car.transform.position.x > 0f);
         Input("axis Horizontal -1");
-        Assert.Equal(1000f - 259.2f, car.wheel_RR.motorTorque, 2);
-        Assert.Equal(62f / 9f - 32f, car.wheel_LF.steerAngle, 3);
-        body.velocity = Vector3.forward * 60f;
-        Engine.RunFrames(2);
-        Assert.Equal(-1f, car.wheel_LF.steerAngle, 3);
+        Assert.InRange(car.wheel_LF.steerAngle, -32f, -1f);
+
+        Input("axis Horizontal 0");
+        Input("wait 15");
+        Assert.InRange(Kmh(), 69.5f, 70.8f);
+        Assert.InRange(car.wheel_RR.motorTorque, 0f, 30f);
     }
 
     /// <summary>
-    /// Jump, or no throttle below 1 km/h, brakes the rear wheels and lights the brake lights fully.
+    /// The drag works against the travel: backward the car keeps near the 20 km/h past which it
+    /// can't reverse, and with no input it slows down instead of speeding up backward.
+    /// </summary>
+    [Fact]
+    public void ReversingStaysSlow()
+    {
+        Input("axis Vertical 1");
+        Input("wait 2");
+        Input("axis Vertical -1");
+        Input("wait 10");
+        Assert.True(Ahead() < 0f);
+        Assert.InRange(Kmh(), 18f, 22f);
+        Input("wait 5");
+        Assert.InRange(Kmh(), 18f, 22f);
+
+        Input("axis Vertical 0");
+        float kmh = Kmh();
+        Input("wait 1");
+        Assert.True(Ahead() < 0f);
+        Assert.InRange(Kmh(), 1f, kmh);
+        Assert.True(car.wheel_RR.motorTorque > 0f);
+    }
+
+    /// <summary>
+    /// Jump, or no throttle below 1 km/h, brakes the rear wheels and lights the brake lights
+    /// fully; the brakes stop the car and don't back it up.
     /// </summary>
     [Fact]
     public void BrakesAndBrakeLights()
     {
-        Build();
         void Braking(bool on)
         {
             Engine.RunFrames(2);
-            Assert.Equal(on ? 1000f : 0f, car.wheel_RR.brakeTorque);
+            Assert.Equal(on ? car.brakeForce : 0f, car.wheel_RR.brakeTorque);
             Assert.Equal(car.wheel_RR.brakeTorque, car.wheel_LR.brakeTorque);
             foreach (GameObject light in car.brakeLights)
             {
                 Assert.Equal(new Color(1f, 0f, 0f, on ? 1f : 0.5f), light.GetComponent<Renderer>().material.GetColor("_TintColor"));
             }
         }
-        body.velocity = Vector3.forward * 0.25f;
         Braking(true);
         Input("axis Vertical 1");
         Braking(false);
-        body.velocity = Vector3.forward * 10f;
-        Input("axis Jump 1");
-        Braking(true);
-        Input("axis Jump 0");
+        Input("wait 2");
         Input("axis Vertical 0");
         Braking(false);
+        float kmh = Kmh();
+        Input("axis Jump 1");
+        Braking(true);
+        Input("wait 0.5");
+        Assert.InRange(Kmh(), 1f, kmh - 15f);
+        Input("wait 1.5");
+        Assert.Equal(Vector3.zero, body.velocity);
+        Input("axis Jump 0");
+        Braking(true);
+        Assert.Equal(Vector3.zero, body.velocity);
     }
 
     [Fact]
     public void KeyCCyclesCamerasAndSpeedometer()
     {
-        Build();
         bool[] View()
         {
             return new[] { car.cameras[0].enabled, car.cameras[0].GetComponent<AudioListener>().enabled, car.cameras[1].enabled,
@@ -145,22 +147,24 @@ public class VehicleSystemTests : GameTest
     [Fact]
     public void SoundAndGaugesFollowSpeedAndThrottle()
     {
-        Build();
+        VehicleSound sound = car.GetComponent<VehicleSound>();
         AudioSource engine = Field<AudioSource>(sound, "engineAudio"), active = Field<AudioSource>(sound, "engineActiveAudio");
-        body.velocity = Vector3.forward * 2.5f;
         Input("axis Vertical 1");
-        Input("wait 2");
-        Assert.Equal(1.126f, engine.pitch, 3);
-        Assert.Equal(0.45f, engine.volume, 3);
-        Assert.Equal(1.112f / 2f, active.pitch, 3);
-        Assert.InRange(active.volume, 1.112f, 1.162f);
-        Assert.Equal(Quaternion.Euler(-8.1f, -90f, 0f), sound.rpmgage.transform.localRotation);
-        Assert.Equal(Quaternion.Euler(-70f * 0.112f, -90f, 0f), sound.rpmgage2.transform.localRotation);
+        Input("wait 15");
+        float kmh = Kmh(), rate = 1f + 0.014f * (int)((kmh - 55f) * 2f);
+        Assert.Equal(1f + 0.014f * (int)kmh, engine.pitch, 3);
+        Assert.InRange(engine.volume, 0.65f, 0.7f);
+        Assert.Equal(rate / 2f, active.pitch, 3);
+        Assert.Equal(Quaternion.Euler(-0.9f * kmh, -90f, 0f), sound.rpmgage.transform.localRotation);
+        Assert.Equal(Quaternion.Euler(-70f * (rate - 1f), -90f, 0f), sound.rpmgage2.transform.localRotation);
 
         Input("axis Vertical 0");
+        Input("axis Jump 1");
         Input("wait 3");
-        Assert.Equal(1.126f, engine.pitch, 3);
+        Assert.Equal(1f, engine.pitch);
+        Assert.Equal(0f, engine.volume);
         Assert.Equal(0.5f, active.pitch, 3);
+        Assert.Equal(Quaternion.Euler(0f, -90f, 0f), sound.rpmgage.transform.localRotation);
         Assert.Equal(Quaternion.Euler(0f, -90f, 0f), sound.rpmgage2.transform.localRotation);
     }
 
@@ -170,28 +174,36 @@ public class VehicleSystemTests : GameTest
     [Fact]
     public void ChaseCameraFollowsMotion()
     {
-        Build();
-        car.transform.position = new Vector3(5f, 0f, 5f);
-        GameObject wall = new GameObject("Wall") { layer = 8 };
-        wall.transform.position = new Vector3(5f, 2f, 9f);
-        wall.AddComponent<Collider>().size = new Vector3(4f, 4f, 1f);
-        Camera lens = chase.GetComponent<Camera>();
-        body.velocity = Vector3.forward * -30f;
-        Engine.RunFrames(2);
-        Assert.Equal(52.5f, lens.fieldOfView, 3);
-        Assert.Equal(new Vector3(5f, 2f, 12f), chase.transform.position);
+        VehicleCameraController chase = car.cameras[0].GetComponent<VehicleCameraController>();
+        Camera lens = car.cameras[0];
+        Vector3 Behind(float side)
+        {
+            return car.transform.position + new Vector3(0f, 2f, side * Mathf.Lerp(7.5f, 6.5f, Mathf.Clamp(body.velocity.magnitude / 60f, 0.01f, 1f)));
+        }
+        Input("axis Vertical 1");
+        Input("wait 3");
+        Assert.Equal(40f + 25f * body.velocity.magnitude / 60f, lens.fieldOfView, 3);
+        Assert.Equal(Behind(-1f), chase.transform.position);
+        Assert.Equal(Quaternion.identity, chase.transform.rotation);
+
+        Input("axis Vertical 0");
+        Input("axis Jump 1");
+        Input("wait 2");
+        Assert.Equal(40.25f, lens.fieldOfView, 3);
+        Assert.Equal(Behind(-1f), chase.transform.position);
+        Input("axis Jump 0");
+        Input("axis Vertical -1");
+        Input("wait 3");
+        Assert.Equal(Behind(1f), chase.transform.position);
         Assert.Equal(Quaternion.Euler(0f, 180f, 0f), chase.transform.rotation);
 
-        body.velocity = Vector3.zero;
-        Engine.RunFrames(2);
-        Assert.Equal(40.25f, lens.fieldOfView, 3);
-        Assert.Equal(new Vector3(5f, 2f, 12.49f), chase.transform.position);
-        body.velocity = Vector3.forward * -120f;
-        Engine.RunFrames(2);
-        Assert.Equal(65f, lens.fieldOfView, 3);
-        Assert.Equal(new Vector3(5f, 2f, 11.5f), chase.transform.position);
+        GameObject wall = new GameObject("Wall") { layer = 8 };
+        wall.transform.position = car.transform.position + new Vector3(0f, 2f, 4f);
+        wall.AddComponent<Collider>().size = new Vector3(4f, 4f, 1f);
+        Engine.RunFrames(1);
+        Assert.Equal(Behind(1f), chase.transform.position);
         wall.layer = 0;
         Engine.RunFrames(1);
-        Assert.Equal(new Vector3(5f, 2f, 8.5f), chase.transform.position);
+        Assert.Equal(wall.transform.position + new Vector3(0f, 0f, -0.5f), chase.transform.position);
     }
 }

@@ -79,8 +79,8 @@ namespace VehicleSystem {
 			/* Apply the brake depending on the input */
 			DoBrake();
 
-			// Drag grows with the square of km/h speed and is subtracted from motor torque, which
-			// can make the torque negative at high speed.
+			// Drag grows with the square of km/h speed and works against the direction of travel:
+			// subtracted from motor torque going forward, added going backward.
 			drag = angularDragRate * Mathf.Pow(_speedValue, 2f);
 
 			DoPhysics (wheel_RF_mesh, wheel_RF);
@@ -105,7 +105,7 @@ namespace VehicleSystem {
 			}
 
 			/* Add deceleration */
-			speed = speed - drag;
+			speed = (Quaternion.Inverse(transform.rotation) * GetComponent<Rigidbody>().velocity).z < 0 ? speed + drag : speed - drag;
 
 			/* Apply the speed to wheel */
 			wheel_LR.motorTorque = speed;

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine API: physics without integration. Colliders are axis-aligned
-// boxes around their transform's position; Raycast and the collision messages use them.
+// Stand-in for the Unity engine API: physics with a plain step for bodies on WheelColliders (no
+// suspension, no grip); other bodies are not integrated. Colliders are axis-aligned boxes around
+// their transform's position; Raycast and the collision messages use them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +12,7 @@ public class Rigidbody : Component
     public Vector3 velocity;
     public Vector3 centerOfMass;
     public bool isKinematic;
+    public float mass = 1f;
 }
 
 // A box of the given size around its transform's position plus center; rotation is left out.
@@ -34,11 +36,13 @@ public class WheelCollider : Behaviour
     public float motorTorque;
     public float brakeTorque;
     public float steerAngle;
+    public float radius = 0.5f;
 
+    // Its transform's pose, turned by its steer.
     public void GetWorldPose(out Vector3 pos, out Quaternion quat)
     {
         pos = transform.position;
-        quat = transform.rotation;
+        quat = transform.rotation * Quaternion.Euler(0f, steerAngle, 0f);
     }
 }
 
@@ -106,10 +110,15 @@ public static class Physics
         return hitInfo.collider is not null;
     }
 
-    // After each fixed step: when two enabled colliders, one with a Rigidbody, begin to overlap,
-    // both objects get OnTriggerEnter (if one is a trigger) or OnCollisionEnter.
+    // After each fixed step: the bodies on WheelColliders move; then, when two enabled colliders,
+    // one with a Rigidbody, begin to overlap, both objects get OnTriggerEnter (if one is a trigger)
+    // or OnCollisionEnter.
     internal static void Step()
     {
+        foreach (Rigidbody body in Engine.objects.Where(go => go.live).SelectMany(go => go.components).OfType<Rigidbody>().ToList())
+        {
+            Drive(body, body.GetComponentsInChildren<WheelCollider>());
+        }
         List<Collider> all = Colliders(-1);
         HashSet<long> touching = new HashSet<long>();
         List<Collider[]> began = new List<Collider[]>();
@@ -140,6 +149,30 @@ public static class Physics
                 Send(pair[k], trigger ? "OnTriggerEnter" : "OnCollisionEnter", trigger ? (object)pair[k + 1] : new Collision(pair[k + 1]));
             }
         }
+    }
+
+    // A body that is not kinematic, on wheels: their motor torque over their radius and the body's
+    // mass speeds it along its forward axis, their brake torque slows it down to a stop; the front
+    // wheels' steer turns it and its velocity by speed × tan(steer) / wheelbase; the velocity
+    // moves it.
+    static void Drive(Rigidbody body, WheelCollider[] wheels)
+    {
+        if (body.isKinematic || wheels.Length == 0)
+        {
+            return;
+        }
+        Transform t = body.transform;
+        Quaternion toLocal = Quaternion.Inverse(t.rotation);
+        float dt = Time.fixedDeltaTime, along = (toLocal * body.velocity).z;
+        float speed = along + wheels.Sum(w => w.motorTorque / w.radius) / body.mass * dt;
+        float brake = wheels.Sum(w => w.brakeTorque / w.radius) / body.mass * dt;
+        speed = speed > 0f ? Math.Max(speed - brake, 0f) : Math.Min(speed + brake, 0f);
+        float[] z = wheels.Select(w => (toLocal * (w.transform.position - t.position)).z).ToArray();
+        double steer = wheels.Where((w, i) => z[i] == z.Max()).Average(w => w.steerAngle) * Mathf.Deg2Rad;
+        Quaternion turn = Quaternion.AngleAxis((float)(speed * Math.Tan(steer) / (z.Max() - z.Min()) * dt) * Mathf.Rad2Deg, t.rotation * Vector3.up);
+        body.velocity = turn * (body.velocity + t.rotation * Vector3.forward * (speed - along));
+        t.rotation = turn * t.rotation;
+        t.position += body.velocity * dt;
     }
 
     static bool Overlap(Collider a, Collider b)
