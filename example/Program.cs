@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -10,6 +11,9 @@ using UnityEngine;
 /// </summary>
 public static class Program
 {
+    // The room messages sent before the current line.
+    static int sentBefore;
+
     public static void Main(string[] args)
     {
         string dataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
@@ -27,6 +31,7 @@ public static class Program
         while (!Engine.quit && null != (line = Console.ReadLine()))
         {
             Console.WriteLine("> " + line);
+            sentBefore = null != GooglePlayManager.Instance ? GooglePlayManager.Instance.sentMessages.Count : 0;
             Run(line.Trim());
             Console.Write(Show());
         }
@@ -34,8 +39,8 @@ public static class Program
     }
 
     /// <summary>
-    /// Carries out one input line: press NAME, key KEYCODE, axis NAME VALUE, type TEXT or
-    /// wait SECONDS.
+    /// Carries out one input line: press NAME, key KEYCODE, axis NAME VALUE, type TEXT,
+    /// wait SECONDS or message TEXT.
     /// </summary>
     public static void Run(string line)
     {
@@ -77,6 +82,16 @@ public static class Program
             case "wait":
                 Engine.RunSeconds(float.Parse(arg, CultureInfo.InvariantCulture));
                 break;
+            case "message":
+                // The other player's message to the room.
+                if (null == GooglePlayManager.Instance)
+                {
+                    Console.WriteLine("no room for: " + arg);
+                    return;
+                }
+                GooglePlayManager.Instance.ReceiveFromOpponent(arg);
+                Engine.RunFrames(1);
+                break;
             default:
                 Console.WriteLine("unknown input: " + line);
                 break;
@@ -85,7 +100,8 @@ public static class Program
 
     /// <summary>
     /// What the screen shows: the scene, the open panels, each visible label and, in a race, the
-    /// player car's state.
+    /// player car's state, the room messages sent during the line, the traffic cars on the road and
+    /// the other player's car.
     /// </summary>
     public static string Show()
     {
@@ -113,6 +129,22 @@ public static class Program
             screen.WriteLine(string.Format(CultureInfo.InvariantCulture,
                 "race: {0}, {1:0} km/h, gear {2}, rpm {3}, distance {4:0.0}, time {5:0.00}",
                 GameManager.instance.getAI(), car.Kmh, car.Gear, car.RPM, car.Distance, car.RunningTime));
+            if (null != GooglePlayManager.Instance)
+            {
+                // The room messages sent during the line: each kind once, with its count and the last.
+                foreach (IGrouping<string, string> kind in GooglePlayManager.Instance.sentMessages.Skip(sentBefore).GroupBy(m => m.Split(';')[0]))
+                {
+                    screen.WriteLine("  sent: {0} x{1}, last {2}", kind.Key, kind.Count(), kind.Last());
+                }
+            }
+            screen.WriteLine("  traffic:" + string.Concat(UnityEngine.Object.FindObjectsOfType<CarAI>().Select(ai => " " + ai.name)));
+            RtmPlayerSync other = UnityEngine.Object.FindObjectOfType<RtmPlayerSync>();
+            if (null != other)
+            {
+                Vector3 pos = other.transform.position;
+                screen.WriteLine(string.Format(CultureInfo.InvariantCulture, "  other player: {0} at ({1:0.0}, {2:0.0}, {3:0.0})",
+                    other.name, pos.x, pos.y, pos.z));
+            }
         }
         VehicleSystem.VehicleController rig = UnityEngine.Object.FindObjectOfType<VehicleSystem.VehicleController>();
         if (null != rig)

@@ -26,7 +26,8 @@ public static class Scenes
         new object[] { "RS", 9000, 0.7f, 1f, 0.6f, 0.9f, 0.6f, 0.9f, 0.5f, 0.8f, 1400f, 50f },
     };
 
-    // Each overlay or panel of the garage and the prefixes of the fields that sit in it.
+    // Each overlay or panel of the garage, or widget holding others, and the prefixes of the fields
+    // that sit in it: Buy and the price inside the lock, each label inside its button.
     static readonly string[][] Panels =
     {
         new[] { "m_PlayModePanel", "m_PlayMode", "m_BuyCar" },
@@ -45,6 +46,13 @@ public static class Scenes
         new[] { "m_MultiplayerPanel", "m_QuickMatch", "m_InviteFriend" },
         new[] { "m_WaitingOnlineOpponentPanel", "m_WaitingOnlineOpponent" },
         new[] { "m_LoadingPanel", "m_LoadingProgress" },
+        new[] { "m_PlayModeUpgradePanelLock", "m_BuyCar" },
+        new[] { "m_NextButton", "m_NextButtonLabel" },
+        new[] { "m_BackButton", "m_BackButtonLabel" },
+        new[] { "m_PlayModeSpeedUpgradeUp", "m_PlayModeSpeedUpgradeCost" },
+        new[] { "m_PlayModeHandlingUpgradeUp", "m_PlayModeHandlingUpgradeCost" },
+        new[] { "m_PlayModeBrakingUpgradeUp", "m_PlayModeBrakingUpgradeCost" },
+        new[] { "m_PlayModeNitroUpgradeUp", "m_PlayModeNitroUpgradeCost" },
     };
 
     // Overlays and buttons that the scene holds hidden until the garage shows them.

@@ -2,7 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// The garage's cars. Only the current car's object is active; Next and Prev wrap around.
+/// The garage's cars, opening on the selected car. Only the current car's object is active; Next and
+/// Prev wrap around.
 /// </summary>
 public class GarageManager : MonoBehaviour
 {
@@ -34,6 +35,7 @@ public class GarageManager : MonoBehaviour
 
     void Start()
     {
+        m_NCurrentCar = Mathf.Max(0, cars.FindIndex(car => car.name == PlayerProfile.GetSelectedCar()));
         ShowCurrentCar();
     }
 

@@ -128,10 +128,14 @@ public class GarageTests : GameTest
         Assert.Equal(NotBuyable, Sprite("m_PlayModeSpeedUpgradeUp").color);
     }
 
+    /// <summary>
+    /// Buy and its price show for a car not owned only; the garage opens on the selected car.
+    /// </summary>
     [Fact]
     public void BuyingACarChargesItsPriceAndKeepsItButNotWithTooLittleCash()
     {
         OpenGarage();
+        Assert.False(Shown("m_BuyCarButton"));
         Press("m_CarSelectionNextButton");
         Press("m_BuyCarButton");
         Press("m_ElementConfirmationYesButton");
@@ -141,6 +145,10 @@ public class GarageTests : GameTest
         Reload();
         Assert.Equal(3000, PlayerProfile.GetCash());
         Assert.Contains("GT", PlayerProfile.GetPurchasedCar());
+        PlayerProfile.SetSelectedCar("GT");
+        OpenGarage();
+        Assert.Equal("GT", GarageManager.Instance.GetCurrentCar().name);
+        Assert.False(Shown("m_BuyCarButton") || Shown("m_BuyCarCostLabel"));
 
         // RS costs 9000: the press opens nothing, and cash that drops while the dialog is open
         // buys nothing.
@@ -220,17 +228,28 @@ public class GarageTests : GameTest
         Assert.True(Play.IsAuthenticated());
         Assert.False(Shown("m_MessagePanel"));
 
-        // No cloud save yet: the check fails and closes.
+        // No cloud save yet: an empty one, which a first save fills.
+        string cloud = Path.Combine(dataPath, "gpg_cloud");
+        string[] counts = { "m_LocalCashLabel", "m_LocalCarsLabel", "m_CloudCashLabel", "m_CloudCarsLabel" };
         Touch("m_SavedGamesButton");
         Assert.Equal("Checking cloud, please wait...", Text("m_MessageText"));
         Engine.RunFrames(1);
         Assert.False(Shown("m_MessagePanel"));
-        Assert.False(Shown("m_SavedGamesPanel"));
+        Assert.Equal(new[] { "6000", "1", "0", "0" }, counts.Select(Text));
+        Press("m_SaveToCloudButton");
+        Press("m_CloudConfirmationYesButton");
+        Assert.Equal(new[] { "6000", CarRepository.DefaultCar }, File.ReadAllLines(cloud));
+        Press("m_MessageOkButton");
 
-        File.WriteAllLines(Path.Combine(dataPath, "gpg_cloud"), new[] { "12000", CarRepository.DefaultCar + ";GT;RS" });
+        // An unreadable one: the check fails and closes.
+        File.WriteAllText(cloud, "x");
         Press("m_SavedGamesButton");
         Assert.False(Shown("m_MessagePanel"));
-        string[] counts = { "m_LocalCashLabel", "m_LocalCarsLabel", "m_CloudCashLabel", "m_CloudCarsLabel" };
+        Assert.False(Shown("m_SavedGamesPanel"));
+
+        File.WriteAllLines(cloud, new[] { "12000", CarRepository.DefaultCar + ";GT;RS" });
+        Press("m_SavedGamesButton");
+        Assert.False(Shown("m_MessagePanel"));
         Assert.Equal(new[] { "6000", "1", "12000", "3" }, counts.Select(Text));
         Press("m_LoadFromCloudButton");
         Press("m_CloudConfirmationYesButton");

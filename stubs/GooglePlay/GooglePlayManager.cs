@@ -100,13 +100,14 @@ public class GooglePlayManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Fills CloudData from the cloud file; fails when there is none or it can't be read.
+    /// Fills CloudData from the cloud file, an empty one (0 cash, no cars) when the account has none
+    /// yet; fails when signed out or the file can't be read.
     /// </summary>
     public void LoadFromCloud()
     {
         string cloud = AccountFile("gpg_cloud");
         int cash = 0;
-        string[] lines = File.Exists(cloud) ? File.ReadAllLines(cloud) : new string[0];
+        string[] lines = File.Exists(cloud) ? File.ReadAllLines(cloud) : new[] { "0", string.Empty };
         bool loaded = m_bAuthenticated && lines.Length > 1 && int.TryParse(lines[0], out cash);
         if (loaded)
         {

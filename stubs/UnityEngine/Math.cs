@@ -163,6 +163,7 @@ public static class Mathf
     public const float Infinity = float.PositiveInfinity;
 
     public static float Abs(float f) => Math.Abs(f);
+    public static int Max(int a, int b) => Math.Max(a, b);
     public static float Sin(float f) => (float)Math.Sin(f);
     public static float Pow(float f, float p) => (float)Math.Pow(f, p);
     public static float Clamp(float value, float min, float max) => value < min ? min : (value > max ? max : value);
