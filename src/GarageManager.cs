@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// The garage's cars, opening on the selected car. Only the current car's object is active; Next and
-/// Prev wrap around.
+/// The garage's cars, opening on the selected car. Only the current car's object is active;
+/// Next and Prev wrap around.
 /// </summary>
 public class GarageManager : MonoBehaviour
 {
