@@ -39,6 +39,9 @@ public class GameManager : MonoBehaviour
     // Long enough for CarRecorder to save the best run, one second after the end.
     public float endPause = 3f;
 
+    // The length of a multiplayer race in metres.
+    public float finishDistance = 1000f;
+
     public string garageScene = "garage";
 
     public GameObject hitEffect;
@@ -163,7 +166,8 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// In multiplayer: "state;carName;x;y;z;crash;club;boost;handle", with club set when a
+    /// In multiplayer the race ends at finishDistance, and each step sends
+    /// "state;carName;x;y;z;crash;club;boost;handle", with club set when a
     /// collision was counted since the last step and handle the front wheels' angle in degrees,
     /// right positive.
     /// </summary>
@@ -172,6 +176,10 @@ public class GameManager : MonoBehaviour
         if (CurrGameMode() != enGameMode.Multiplayer || null == playerCar || null == GooglePlayManager.Instance)
         {
             return;
+        }
+        if (ai == AISpeed.Normal && playerCar.Distance >= finishDistance)
+        {
+            EndRace();
         }
         Vector3 pos = playerCar.transform.position;
         bool boost = playerControl.getNitro() > 0f && playerControl.getNosFuel() > 0f;
@@ -202,12 +210,12 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// After the pause: a multiplayer first place among two or more counts as an online win and
-    /// the room is left; then the garage opens in upgrade mode.
+    /// The race ends now; a multiplayer first place among two or more counts as an online win.
     /// </summary>
-    IEnumerator BackToGarage()
+    void EndRace()
     {
-        yield return new WaitForSeconds(endPause);
+        ai = AISpeed.MainRaceEnd;
+        mainRaceTime = Time.time;
         if (CurrGameMode() == enGameMode.Multiplayer && null != GooglePlayManager.Instance)
         {
             string[] rank = _02_传送带.wl.GetRank().Split('/');
@@ -215,6 +223,18 @@ public class GameManager : MonoBehaviour
             {
                 PlayerProfile.SetOnlineWins(PlayerProfile.GetOnlineWins() + 1);
             }
+        }
+        StartCoroutine(BackToGarage());
+    }
+
+    /// <summary>
+    /// After the pause the multiplayer room is left; then the garage opens in upgrade mode.
+    /// </summary>
+    IEnumerator BackToGarage()
+    {
+        yield return new WaitForSeconds(endPause);
+        if (CurrGameMode() == enGameMode.Multiplayer && null != GooglePlayManager.Instance)
+        {
             GooglePlayManager.Instance.LeaveRoom();
         }
         GarageManager.SetUpgradeMode(true);
@@ -277,9 +297,7 @@ public class GameManager : MonoBehaviour
         {
             if (ai != AISpeed.MainRaceEnd)
             {
-                ai = AISpeed.MainRaceEnd;
-                mainRaceTime = Time.time;
-                StartCoroutine(BackToGarage());
+                EndRace();
             }
             if (null != onGameFailed)
             {

@@ -198,7 +198,8 @@ public class RaceTests : GameTest
 
     /// <summary>
     /// A pause after the end, the garage opens in upgrade mode (no interstitial); a multiplayer
-    /// first place of two, in a race ended by a hard hit, adds one online win and leaves the room.
+    /// race ends at its finish, where a first place of two adds one online win and second none,
+    /// and the room is left.
     /// </summary>
     [Fact]
     public void RaceEndReturnsToTheGarageInUpgradeModeAndCountsAnOnlineWin()
@@ -215,18 +216,24 @@ public class RaceTests : GameTest
 
         GooglePlayManager room = GooglePlayManager.Instance;
         room.Connect();
-        GooglePlayManager.StartQuickMatch(0);
-        GameManager.SetGameMode(GameManager.enGameMode.Multiplayer);
-        StartRace();
-        room.ReceiveFromOpponent("state;GT;0;0;-10;0;0;0;0");
-        Input("wait 3");
-        GameManager.instance.trafficHit(true);
-        Input("wait 2.9");
-        Assert.True(room.IsInRoom());
-        Input("wait 0.2");
-        Assert.Equal(Scenes.Garage, Application.loadedLevelName);
-        Assert.Equal(1, PlayerProfile.GetOnlineWins());
-        Assert.False(room.IsInRoom());
+        foreach (float other in new[] { -10f, 5000f })
+        {
+            GameManager.SetGameMode(GameManager.enGameMode.Multiplayer);
+            GooglePlayManager.StartQuickMatch(0);
+            StartRace();
+            room.ReceiveFromOpponent("state;GT;0;0;" + other + ";0;0;0;0");
+            Input("axis Vertical 1");
+            Input("wait 15");
+            Assert.Equal(GameManager.AISpeed.Normal, GameManager.instance.getAI());
+            RunUntil(() => GameManager.instance.getAI() == GameManager.AISpeed.MainRaceEnd);
+            Assert.True(GameManager.instance.getDistance() >= GameManager.instance.finishDistance);
+            Assert.Equal(1, PlayerProfile.GetOnlineWins());
+            Input("wait 2.9");
+            Assert.True(room.IsInRoom());
+            Input("wait 0.2");
+            Assert.Equal(Scenes.Garage, Application.loadedLevelName);
+            Assert.False(room.IsInRoom());
+        }
     }
 
     [Fact]
