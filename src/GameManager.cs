@@ -228,7 +228,7 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// After the pause the multiplayer room is left; then the garage opens in upgrade mode.
+    /// After the pause the multiplayer room is left; then the garage opens.
     /// </summary>
     IEnumerator BackToGarage()
     {
@@ -237,7 +237,6 @@ public class GameManager : MonoBehaviour
         {
             GooglePlayManager.Instance.LeaveRoom();
         }
-        GarageManager.SetUpgradeMode(true);
         SceneManager.LoadSceneAsync(garageScene);
     }
 
@@ -289,7 +288,8 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A hard hit ends the race and fails it; a soft one is a penalty.
+    /// A hard hit ends the race and fails it, and the garage then opens in upgrade mode; a soft one
+    /// is a penalty.
     /// </summary>
     public void trafficHit(bool hard)
     {
@@ -297,6 +297,7 @@ public class GameManager : MonoBehaviour
         {
             if (ai != AISpeed.MainRaceEnd)
             {
+                GarageManager.SetUpgradeMode(true);
                 EndRace();
             }
             if (null != onGameFailed)

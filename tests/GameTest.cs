@@ -70,6 +70,14 @@ public abstract class GameTest : IDisposable
         return null != GameObject.Find(name);
     }
 
+    /// <summary>
+    /// Interstitials shown so far, AdMob's and Chartboost's.
+    /// </summary>
+    protected static int Interstitials()
+    {
+        return AdmobHandler.shownCount + ChartboostSDK.Chartboost.interstitialsShown;
+    }
+
     protected static string Text(string name)
     {
         return GameObject.Find(name).GetComponent<UILabel>().text;

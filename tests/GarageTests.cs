@@ -35,11 +35,6 @@ public class GarageTests : GameTest
         return GameObject.Find(name).GetComponent<UISprite>();
     }
 
-    static int Interstitials()
-    {
-        return AdmobHandler.shownCount + Chartboost.interstitialsShown;
-    }
-
     static GooglePlayManager Play
     {
         get { return GooglePlayManager.Instance; }

@@ -197,21 +197,21 @@ public class RaceTests : GameTest
     }
 
     /// <summary>
-    /// A pause after the end, the garage opens in upgrade mode (no interstitial); a multiplayer
+    /// A pause after a crash, the garage opens in upgrade mode (no interstitial); a multiplayer
     /// race ends at its finish, where a first place of two adds one online win and second none,
-    /// and the room is left.
+    /// the room is left and the garage opens outside upgrade mode (one interstitial).
     /// </summary>
     [Fact]
-    public void RaceEndReturnsToTheGarageInUpgradeModeAndCountsAnOnlineWin()
+    public void CrashOpensTheGarageInUpgradeModeAndTheMultiplayerFinishCountsAnOnlineWin()
     {
         OpenGarage();
-        int ads = AdmobHandler.shownCount;
+        int ads = Interstitials();
         StartRace();
         Crash(40f);
         Assert.Equal("road1", Application.loadedLevelName);
         Input("wait 2");
         Assert.Equal(Scenes.Garage, Application.loadedLevelName);
-        Assert.Equal(ads, AdmobHandler.shownCount);
+        Assert.Equal(ads, Interstitials());
         Assert.Equal(0, PlayerProfile.GetOnlineWins());
 
         GooglePlayManager room = GooglePlayManager.Instance;
@@ -230,9 +230,11 @@ public class RaceTests : GameTest
             Assert.Equal(1, PlayerProfile.GetOnlineWins());
             Input("wait 2.9");
             Assert.True(room.IsInRoom());
+            ads = Interstitials();
             Input("wait 0.2");
             Assert.Equal(Scenes.Garage, Application.loadedLevelName);
             Assert.False(room.IsInRoom());
+            Assert.Equal(ads + 1, Interstitials());
         }
     }
 
