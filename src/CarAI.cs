@@ -100,11 +100,13 @@ public class CarAI : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets hit state so a pooled car that was deactivated after a crash can be reused.
+    /// Resets hit state and the measured position so a pooled car that was deactivated after a
+    /// crash can be reused.
     /// </summary>
     private void OnEnable()
     {
         isHit = false;
+        lastPosition = transform.position;
         setBlinkers(false);
         if (null != brakeLights)
         {

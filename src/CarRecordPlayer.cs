@@ -60,6 +60,11 @@ public class CarRecordPlayer : MonoBehaviour
             // times the step.
             if (recordStack[i].dist >= currDist + 10.0f * Time.deltaTime)
             {
+                // The sample already blended toward keeps its blend running.
+                if (i == nextIndex && lerp > 0.0f)
+                {
+                    break;
+                }
                 nextIndex = i;
                 RecordData target = recordStack[nextIndex];
                 nextPos = new Vector3(target.posX, target.posY, target.posZ);

@@ -103,7 +103,10 @@ public class CarRecorder : MonoBehaviour
             byte[] data = ms.ToArray();
             SaveStream(output, data);
             PlayerPrefs.SetString("bestcar_" + level, car.name);
-            PlayerPrefs.SetFloat("bestdistance_" + level, car.Distance);
+            if (updatePosition)
+            {
+                PlayerPrefs.SetFloat("bestdistance_" + level, car.Distance);
+            }
         }
     }
 

@@ -421,6 +421,7 @@ public class GuiInGarage : MonoBehaviour
                 }
             }
         }
+        w.Dispose();
     }
 
     /// <summary>
@@ -1430,11 +1431,11 @@ public class GuiInGarage : MonoBehaviour
         }
 
         // The keyboard is polled because TouchScreenKeyboard gives no callback. The name is
-        // trimmed and cut to 15 characters, and a cancelled or empty entry is stored as an empty
-        // string.
+        // trimmed and cut to 15 characters, a cancelled entry keeps the current name, and an empty
+        // entry is stored as an empty string.
         if (m_currentKeyboard != null && m_currentKeyboard.done)
         {
-            string text = m_currentKeyboard.text;
+            string text = m_currentKeyboard.wasCanceled ? PlayerProfile.GetPlayerName() : m_currentKeyboard.text;
 
             if (string.IsNullOrEmpty(text))
             {

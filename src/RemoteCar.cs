@@ -129,10 +129,10 @@ public class RemoteCar : MonoBehaviour
             Vector3 pos = 转向轴.localPosition;
 
             float offset;
+            float n = 0.0f;
             while (true)
             {
                 转向轴.eulerAngles = Vector3.zero;
-                float n = 0.0f;
                 offset = Mathf.Sin(n) * 0.5f;
                 n += Time.deltaTime * 3;
                 转向轴.localPosition

@@ -202,7 +202,7 @@ public class RoarCar : MonoBehaviour
 
     void Start()
     {
-        shake_XOriginalRot = CarBody.rotation;
+        shake_XOriginalRot = CarBody.localRotation;
 
         if (null != GameManager.instance)
         {
@@ -240,8 +240,8 @@ public class RoarCar : MonoBehaviour
     }
 
     /// <summary>
-    /// On a penalty the open high-speed interval is added to the totals without resetting its start
-    /// timer, so the next close in ProcessBlinkMonitor adds the same span again.
+    /// On a penalty the open high-speed interval is added to the totals and closed; ProcessBlinkMonitor
+    /// opens a new one while the speed stays up.
     /// </summary>
     void Penalty()
     {
@@ -249,12 +249,14 @@ public class RoarCar : MonoBehaviour
         {
             float durationTime = Time.time - monitorBlinkTimer;
             MonitorBlinkTime = MonitorBlinkTime + durationTime;
+            monitorBlinkTimer = -1;
         }
 
         if (Kmh >= 100 && insideMonitorBlinkTimer > 0)
         {
             float durationTimeForInside = Time.time - insideMonitorBlinkTimer;
             InsideMonitorBlinkTime = InsideMonitorBlinkTime + durationTimeForInside;
+            insideMonitorBlinkTimer = -1;
         }
     }
 
@@ -573,17 +575,16 @@ public class RoarCar : MonoBehaviour
     /// <summary>
     /// Time spent at or above 50 km/h, and separately at or above 100 km/h, is summed only while
     /// the state is Normal. A timer value of -1 means no interval is open. An interval is added to
-    /// the total only when speed drops back below the threshold, so the totals do not include an
-    /// interval that is still running.
+    /// the total only when speed drops back below the threshold or the race ends, so the totals do
+    /// not include an interval that is still running.
     /// </summary>
     void ProcessBlinkMonitor()
     {
         if (null == GameManager.instance)
             return;
 
-        if (GameManager.instance.getAI() != GameManager.AISpeed.Normal)
-            return;
-        if (Kmh >= 50)
+        bool running = GameManager.instance.getAI() == GameManager.AISpeed.Normal;
+        if (running && Kmh >= 50)
         {
             if (monitorBlinkTimer < 0)
             {
@@ -597,7 +598,7 @@ public class RoarCar : MonoBehaviour
             monitorBlinkTimer = -1;
         }
 
-        if (Kmh >= 100)
+        if (running && Kmh >= 100)
         {
             if (insideMonitorBlinkTimer < 0)
             {
@@ -660,8 +661,7 @@ public class RoarCar : MonoBehaviour
 
         shake_XTimer = Xms;
 
-        // The roll is applied on top of the world rotation captured in Start, but it is assigned
-        // as a local rotation.
+        // The roll is applied on top of the local rotation captured in Start.
         CarBody.localRotation = shake_XOriginalRot *
                                     Quaternion.Euler(new Vector3(0, 0, -shake_XTimer));
 

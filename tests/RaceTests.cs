@@ -63,6 +63,10 @@ public class RaceTests : GameTest
         Input("wait 1");
         Assert.Equal(start + 1f, car.RunningTime, 3);
         Assert.True(car.transform.position.z > 2f);
+        RoarCar turned = CarRepository.getInstance().spawnCar("G6");
+        turned.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+        Engine.RunFrames(2);
+        Assert.Equal(90f, turned.CarBody.eulerAngles.y, 1f);
     }
 
     /// <summary>
@@ -162,7 +166,8 @@ public class RaceTests : GameTest
     }
 
     /// <summary>
-    /// Soft: a penalty, adding the open time at 50 km/h and over; hard: the race ends.
+    /// Soft: a penalty, adding the open time at 50 km/h and over once; hard: the race ends and
+    /// adds the rest.
     /// </summary>
     [Fact]
     public void HitTrafficShakesBlinksAndVanishesAndAHardHitEndsTheRace()
@@ -175,6 +180,8 @@ public class RaceTests : GameTest
         CarAI slow = Traffic(1, 15f, 5f);
         CarAI parked = Traffic(4, 80f, 0f);
         Input("axis Vertical 1");
+        RunUntil(() => car.Kmh >= 50f);
+        float fast = Time.time;
         RunUntil(() => penalties > 0);
         Engine.RunFrames(2);
         Assert.Equal(0, failures);
@@ -190,6 +197,7 @@ public class RaceTests : GameTest
         Assert.False(car.VCAudio.audio_eng_1.enabled);
         float z = car.transform.position.z, time = car.RunningTime;
         Input("wait 2");
+        Assert.Equal(GameManager.instance.getMainRaceTime() - fast, car.MonitorBlinkTime, 0.05f);
         Assert.Equal(z, car.transform.position.z);
         Assert.Equal(time, car.RunningTime);
         Assert.False(slow.gameObject.activeSelf);

@@ -12,7 +12,7 @@ namespace VehicleSystem {
 		public float lerpingRate = 3f;
 		public float distance_max = 4f;
 
-		public LayerMask collisionLayer = -1;
+		public LayerMask collisionLayer = 0;
 
 		RaycastHit hitInfo = new RaycastHit();
 		private Vector3 vel = Vector3.zero;
