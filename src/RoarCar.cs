@@ -240,8 +240,8 @@ public class RoarCar : MonoBehaviour
     }
 
     /// <summary>
-    /// On a penalty the open high-speed interval is added to the totals and closed; ProcessBlinkMonitor
-    /// opens a new one while the speed stays up.
+    /// On a penalty the open high-speed interval is added to the totals and closed;
+    /// ProcessBlinkMonitor opens a new one while the speed stays up.
     /// </summary>
     void Penalty()
     {
