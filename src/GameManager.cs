@@ -218,7 +218,7 @@ public class GameManager : MonoBehaviour
         mainRaceTime = Time.time;
         if (CurrGameMode() == enGameMode.Multiplayer && null != GooglePlayManager.Instance)
         {
-            string[] rank = _02_传送带.wl.GetRank().Split('/');
+            string[] rank = _02_传送带.Standings.GetRank().Split('/');
             if (rank[0] == "1" && int.Parse(rank[1]) > 1)
             {
                 PlayerProfile.SetOnlineWins(PlayerProfile.GetOnlineWins() + 1);

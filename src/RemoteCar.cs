@@ -111,11 +111,11 @@ public class RemoteCar : MonoBehaviour
         {
             if (null != rank)
             {
-                rank.text = _02_传送带.wl.GetRank();
+                rank.text = _02_传送带.Standings.GetRank();
             }
             if (null != label)
             {
-                label.text = _02_传送带.wl.GetRank();
+                label.text = _02_传送带.Standings.GetRank();
             }
             // The labels are refreshed every 3 s rather than every frame.
             yield return new WaitForSeconds(3.0f);

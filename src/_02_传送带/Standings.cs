@@ -5,7 +5,7 @@ namespace _02_传送带
     /// <summary>
     /// Standings of a multiplayer race.
     /// </summary>
-    public static class wl
+    public static class Standings
     {
         /// <summary>
         /// The player's place among the player's car and the remote cars by position along +z, as
