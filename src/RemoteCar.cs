@@ -50,7 +50,7 @@ public class RemoteCar : MonoBehaviour
     {
         if (null != bodyMat)
         {
-            if (true == azeroth.GetFlag(RtmPlayerSync.ft.crash))
+            if (true == azeroth.GetFlag(RtmPlayerSync.Flag.crash))
             {   // 刹车灯亮起
                 bodyMat.SetFloat("_Intensity", 3.0f);
             }
@@ -62,7 +62,7 @@ public class RemoteCar : MonoBehaviour
 
         if (null != club)
         {
-            bool flag_club = azeroth.GetFlag(RtmPlayerSync.ft.club);
+            bool flag_club = azeroth.GetFlag(RtmPlayerSync.Flag.club);
             // The sound plays only on a false-to-true change, so a flag held for several frames
             // triggers one sound.
             if (!prevFlagClub && flag_club)
@@ -74,7 +74,7 @@ public class RemoteCar : MonoBehaviour
 
         if (null != speedBoost)
         {    // 加速时，开启特效物体
-            speedBoost.SetActive(azeroth.GetFlag(RtmPlayerSync.ft.boost));
+            speedBoost.SetActive(azeroth.GetFlag(RtmPlayerSync.Flag.boost));
         }
 
         // Per-frame displacement; it is not divided by deltaTime.

@@ -7,7 +7,7 @@ using System.Globalization;
 /// </summary>
 public class RtmPlayerSync : MonoBehaviour
 {
-    public enum ft
+    public enum Flag
     {
         crash,
         club,
@@ -17,7 +17,7 @@ public class RtmPlayerSync : MonoBehaviour
     private int flags;
     private float handle;
 
-    public bool GetFlag(ft flag)
+    public bool GetFlag(Flag flag)
     {
         return (flags & (1 << (int)flag)) != 0;
     }

@@ -79,14 +79,14 @@ public class MultiplayerTests : GameTest
         RtmPlayerSync other = Object.FindObjectOfType<RtmPlayerSync>();
         Assert.Equal("RS", other.name);
         Assert.Equal(new Vector3(1f, 0f, 30f), other.transform.position);
-        Assert.True(other.GetFlag(RtmPlayerSync.ft.crash) && other.GetFlag(RtmPlayerSync.ft.boost));
-        Assert.False(other.GetFlag(RtmPlayerSync.ft.club));
+        Assert.True(other.GetFlag(RtmPlayerSync.Flag.crash) && other.GetFlag(RtmPlayerSync.Flag.boost));
+        Assert.False(other.GetFlag(RtmPlayerSync.Flag.club));
         Assert.Equal(0.5f, other.GetHandle());
         room.ReceiveFromOpponent("state;GT;-1;0;40;0;1;0;-0.5");
         Assert.Same(other, Object.FindObjectsOfType<RtmPlayerSync>().Single());
         Assert.Equal(new Vector3(-1f, 0f, 40f), other.transform.position);
-        Assert.True(other.GetFlag(RtmPlayerSync.ft.club));
-        Assert.False(other.GetFlag(RtmPlayerSync.ft.crash) || other.GetFlag(RtmPlayerSync.ft.boost));
+        Assert.True(other.GetFlag(RtmPlayerSync.Flag.club));
+        Assert.False(other.GetFlag(RtmPlayerSync.Flag.crash) || other.GetFlag(RtmPlayerSync.Flag.boost));
         Assert.Equal(-0.5f, other.GetHandle());
 
         StartRace();
