@@ -24,10 +24,10 @@ public class RemoteCar : MonoBehaviour
 
     #region 私有变量 Private Variable
     Material bodyMat;               // 小车身体材质实体
-    RtmPlayerSync azeroth;
+    RtmPlayerSync sync;
     Vector3 x0;                     // 上一帧小车的位置
-    float k;                        // 期望的转向角度（缓动插值用）
-    float v;                        // 当前的转向角速度（缓动插值用）
+    float steer;                    // 期望的转向角度（缓动插值用）
+    float steerVelocity;            // 当前的转向角速度（缓动插值用）
     bool prevFlagClub;              // 前一帧撞击状态
     #endregion
 
@@ -37,7 +37,7 @@ public class RemoteCar : MonoBehaviour
         // Seeding the last position here makes the first Update see zero motion, so the wheels do
         // not jump on spawn.
         x0 = transform.position;
-        azeroth = GetComponent<RtmPlayerSync>();
+        sync = GetComponent<RtmPlayerSync>();
         // The materials property gives this renderer its own material copies, so changing the
         // intensity affects only this car.
         bodyMat = bodyRender.materials[bodyMatId];  // 取得材质实体
@@ -50,7 +50,7 @@ public class RemoteCar : MonoBehaviour
     {
         if (null != bodyMat)
         {
-            if (true == azeroth.GetFlag(RtmPlayerSync.Flag.crash))
+            if (true == sync.GetFlag(RtmPlayerSync.Flag.crash))
             {   // 刹车灯亮起
                 bodyMat.SetFloat("_Intensity", 3.0f);
             }
@@ -62,7 +62,7 @@ public class RemoteCar : MonoBehaviour
 
         if (null != club)
         {
-            bool flag_club = azeroth.GetFlag(RtmPlayerSync.Flag.club);
+            bool flag_club = sync.GetFlag(RtmPlayerSync.Flag.club);
             // The sound plays only on a false-to-true change, so a flag held for several frames
             // triggers one sound.
             if (!prevFlagClub && flag_club)
@@ -74,25 +74,25 @@ public class RemoteCar : MonoBehaviour
 
         if (null != speedBoost)
         {    // 加速时，开启特效物体
-            speedBoost.SetActive(azeroth.GetFlag(RtmPlayerSync.Flag.boost));
+            speedBoost.SetActive(sync.GetFlag(RtmPlayerSync.Flag.boost));
         }
 
         // Per-frame displacement; it is not divided by deltaTime.
-        Vector3 _v = transform.position - x0;                // 作差取速度矢量
-        Vector3 cross = Vector3.Cross(transform.right, _v);  // 投影到横向
+        Vector3 motion = transform.position - x0;            // 作差取速度矢量
+        Vector3 cross = Vector3.Cross(transform.right, motion);  // 投影到横向
         float dir = 1.0f;
         // Cross(right, forward) has a negative y, so forward motion keeps dir at 1 and reverse
         // motion flips the spin.
         if (cross.y > 0.0f) dir = -1.0f;
         // Squared length: moving 0.1 units in a frame gives 0.01 * 2000 = 20 degrees of roll.
-        float degree = _v.sqrMagnitude * dir * 2000.0f;      // 弄出转速
+        float degree = motion.sqrMagnitude * dir * 2000.0f;  // 弄出转速
         // Eases the steering toward the synced handle value over about 0.25 s. Only the front
         // wheels use it for yaw.
-        k = Mathf.SmoothDamp(k, azeroth.GetHandle(), ref v, 0.25f);
+        steer = Mathf.SmoothDamp(steer, sync.GetHandle(), ref steerVelocity, 0.25f);
         轮前左.localEulerAngles = new Vector3(
-            轮前左.localEulerAngles.x + degree, k, 0.0f);
+            轮前左.localEulerAngles.x + degree, steer, 0.0f);
         轮前右.localEulerAngles = new Vector3(
-            轮前右.localEulerAngles.x + degree, k, 0.0f);
+            轮前右.localEulerAngles.x + degree, steer, 0.0f);
         轮后左.localEulerAngles = new Vector3(
             轮后左.localEulerAngles.x + degree, 0.0f, 0.0f);
         轮后右.localEulerAngles = new Vector3(
