@@ -20,38 +20,38 @@ public class CarUpgradePack : MonoBehaviour
     public List<float> soundHigh;
 
     [Header("Information")]
-    public float carLength = -1000.0f;
+    public float carLength = Null;
 
-    public float carWidth = -1000.0f;
+    public float carWidth = Null;
 
-    public float carHeight = -1000.0f;
+    public float carHeight = Null;
 
-    public float carMass = -1000.0f;
+    public float carMass = Null;
 
     [Header("Tech Specs")]
-    public float motorPower = -1000.0f;
+    public float motorPower = Null;
 
-    public float forcePowerRatio = -1000.0f;
+    public float forcePowerRatio = Null;
 
-    public float lateralGrip = -1000.0f;
+    public float lateralGrip = Null;
 
-    public float longitudalGrip = -1000.0f;
+    public float longitudalGrip = Null;
 
-    public float dragCoeff = -1000.0f;
+    public float dragCoeff = Null;
 
-    public float warmUp = -1000.0f;
+    public float warmUp = Null;
 
-    public float corneringMultipler = -1000.0f;
+    public float corneringMultipler = Null;
 
-    public float nitroForce = -1000.0f;
+    public float nitroForce = Null;
 
-    public float minDriftVelocity = -1000.0f;
+    public float minDriftVelocity = Null;
 
-    public float heatPerSec = -1000.0f;
+    public float heatPerSec = Null;
 
-    public float nitroCapacity = -1000.0f;
+    public float nitroCapacity = Null;
 
-    public float batteryPower = -1000.0f;
+    public float batteryPower = Null;
 
     private VehicleControl control;
 
@@ -73,19 +73,19 @@ public class CarUpgradePack : MonoBehaviour
         {
             return;
         }
-        if (Mathf.Abs(Null - carLength) > 0.1f)
+        if (Mathf.Abs(Null - carLength) > Tolerance)
         {
             car.vehicleLength = carLength;
         }
-        if (Mathf.Abs(Null - carWidth) > 0.1f)
+        if (Mathf.Abs(Null - carWidth) > Tolerance)
         {
             car.vehicleWidth = carWidth;
         }
-        if (Mathf.Abs(Null - carHeight) > 0.1f)
+        if (Mathf.Abs(Null - carHeight) > Tolerance)
         {
             car.vehicleHeight = carHeight;
         }
-        if (Mathf.Abs(Null - carMass) > 0.1f)
+        if (Mathf.Abs(Null - carMass) > Tolerance)
         {
             car.vehicleMass = carMass;
         }
@@ -94,51 +94,51 @@ public class CarUpgradePack : MonoBehaviour
 
     private void applyControl()
     {
-        if (Mathf.Abs(Null - motorPower) > 0.1f)
+        if (Mathf.Abs(Null - motorPower) > Tolerance)
         {
             control.max_speed = motorPower;
         }
-        if (Mathf.Abs(Null - forcePowerRatio) > 0.1f)
+        if (Mathf.Abs(Null - forcePowerRatio) > Tolerance)
         {
             control.accelForce = forcePowerRatio;
         }
-        if (Mathf.Abs(Null - lateralGrip) > 0.1f)
+        if (Mathf.Abs(Null - lateralGrip) > Tolerance)
         {
             control.grip_lateral = lateralGrip;
         }
-        if (Mathf.Abs(Null - longitudalGrip) > 0.1f)
+        if (Mathf.Abs(Null - longitudalGrip) > Tolerance)
         {
             control.grip_front_longitudal = longitudalGrip;
         }
-        if (Mathf.Abs(Null - dragCoeff) > 0.1f)
+        if (Mathf.Abs(Null - dragCoeff) > Tolerance)
         {
             control.dragRate = dragCoeff;
         }
-        if (Mathf.Abs(Null - warmUp) > 0.1f)
+        if (Mathf.Abs(Null - warmUp) > Tolerance)
         {
             control.tempBoost = warmUp;
         }
-        if (Mathf.Abs(Null - corneringMultipler) > 0.1f)
+        if (Mathf.Abs(Null - corneringMultipler) > Tolerance)
         {
             control.cornerFriction = corneringMultipler;
         }
-        if (Mathf.Abs(Null - nitroForce) > 0.1f)
+        if (Mathf.Abs(Null - nitroForce) > Tolerance)
         {
             control.nitroBoostForce = nitroForce;
         }
-        if (Mathf.Abs(Null - minDriftVelocity) > 0.1f)
+        if (Mathf.Abs(Null - minDriftVelocity) > Tolerance)
         {
             control.driftSpeedRequirement = minDriftVelocity;
         }
-        if (Mathf.Abs(Null - heatPerSec) > 0.1f)
+        if (Mathf.Abs(Null - heatPerSec) > Tolerance)
         {
             control.adrenaline_incPerSec = heatPerSec;
         }
-        if (Mathf.Abs(Null - nitroCapacity) > 0.1f)
+        if (Mathf.Abs(Null - nitroCapacity) > Tolerance)
         {
             control.maxNos = nitroCapacity;
         }
-        if (Mathf.Abs(Null - batteryPower) > 0.1f)
+        if (Mathf.Abs(Null - batteryPower) > Tolerance)
         {
             control.battery_max = batteryPower;
         }
