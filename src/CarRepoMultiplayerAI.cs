@@ -37,8 +37,7 @@ public class CarRepoMultiplayerAI : MonoBehaviour
         }
         if (num >= 0 && num < getInstance().cars.Count)
         {
-            GameObject car = Instantiate(getInstance().cars[num]) as GameObject;
-            return car;
+            return Instantiate(getInstance().cars[num]);
         }
         return null;
     }

@@ -259,7 +259,7 @@ public class GameManager : MonoBehaviour
     {
         if (null != hitEffect)
         {
-            GameObject effect = Instantiate(hitEffect) as GameObject;
+            GameObject effect = Instantiate(hitEffect);
             effect.transform.position = pos;
         }
     }

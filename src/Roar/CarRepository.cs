@@ -59,13 +59,13 @@ public class CarRepository : MonoBehaviour
     {
         if (carDict.ContainsKey(name))
         {
-            GameObject prefab = Instantiate(carDict[name].prefab) as GameObject;
-            if (null != prefab)
+            GameObject car = Instantiate(carDict[name].prefab);
+            if (null != car)
             {
                 // The instance is renamed to the catalogue name because CarRecorder saves car.name
                 // as the best car.
-                prefab.name = carDict[name].carName;
-                return prefab.GetComponent<RoarCar>();
+                car.name = carDict[name].carName;
+                return car.GetComponent<RoarCar>();
             }
         }
         return null;
@@ -75,11 +75,11 @@ public class CarRepository : MonoBehaviour
     {
         if (num >= 0 && num < cars.Count)
         {
-            GameObject prefab = Instantiate(cars[num].prefab) as GameObject;
-            if (null != prefab)
+            GameObject car = Instantiate(cars[num].prefab);
+            if (null != car)
             {
-                prefab.name = cars[num].carName;
-                return prefab.GetComponent<RoarCar>();
+                car.name = cars[num].carName;
+                return car.GetComponent<RoarCar>();
             }
         }
         return null;
@@ -87,18 +87,18 @@ public class CarRepository : MonoBehaviour
 
     public RtmPlayerSync spawnMCar(string name)
     {
-        // Unknown names fall back to the default car; the literal duplicates DefaultCar.
+        // Unknown names fall back to the default car.
         if (!carDict.ContainsKey(name))
         {
-            name = "G6";
+            name = DefaultCar;
         }
         if (carDict.ContainsKey(name))
         {
-            GameObject prefab = Instantiate(carDict[name].mprefab) as GameObject;
-            if (null != prefab)
+            GameObject car = Instantiate(carDict[name].mprefab);
+            if (null != car)
             {
-                prefab.name = carDict[name].carName;
-                return prefab.GetComponent<RtmPlayerSync>();
+                car.name = carDict[name].carName;
+                return car.GetComponent<RtmPlayerSync>();
             }
         }
         return null;
