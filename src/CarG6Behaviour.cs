@@ -35,7 +35,7 @@ public class CarG6Behaviour : MonoBehaviour
     {
         // Brightness must be reset before attenuation, since attenuation divides the current value
         // in place; reversed, the flares would shrink every frame.
-        roar();
+        updateLights();
         attenuateFlares();
     }
 
@@ -71,7 +71,7 @@ public class CarG6Behaviour : MonoBehaviour
         }
     }
 
-    private void roar()
+    private void updateLights()
     {
         if (null != materialInstance)
         {
