@@ -70,13 +70,12 @@ public class RoarCar : MonoBehaviour
     private int gear;
     private float unityChanAxisResolution;
     private float shakeNoise;
-    private float sec_a;
-    private float cms;
-    private float shake_XTime;
-    private float shake_xDirection;
-    private float Xms;
-    private Quaternion shake_XOriginalRot;
-    private float shake_XTimer;
+    private float rollNoiseTimer;
+    private float rollNoise;
+    private float rollBlend;
+    private float lastRoll;
+    private float roll;
+    private Quaternion rollBaseRotation;
     private bool shiftUpRequest;
     private bool shiftDownRequest;
 
@@ -202,7 +201,7 @@ public class RoarCar : MonoBehaviour
 
     void Start()
     {
-        shake_XOriginalRot = CarBody.localRotation;
+        rollBaseRotation = CarBody.localRotation;
 
         if (null != GameManager.instance)
         {
@@ -341,7 +340,7 @@ public class RoarCar : MonoBehaviour
     /// </summary>
     IEnumerator AutoShift()
     {
-        int count = Gear;
+        int lastGear = Gear;
 
         while (true)
         {
@@ -354,12 +353,12 @@ public class RoarCar : MonoBehaviour
                         yield return StartCoroutine(ShiftLeverMotion());
                     }
                 }
-                else if (count != Gear && Gear > 1)
+                else if (lastGear != Gear && Gear > 1)
                 {
                     yield return StartCoroutine(ShiftLeverMotion());
                 }
 
-                count = Gear;
+                lastGear = Gear;
             }
             yield return null;
         }
@@ -641,38 +640,33 @@ public class RoarCar : MonoBehaviour
 
     /// <summary>
     /// Body roll follows the steering at 50 degrees per unit, plus a random offset of up to ±0.4
-    /// that is re-rolled every 0.2 to 1 s. Because shake_xDirection is set equal to Xms,
-    /// shake_XTime returns to 0 each call.
+    /// that is re-rolled every 0.2 to 1 s. Because lastRoll is set equal to roll, rollBlend
+    /// returns to 0 each call.
     /// </summary>
     public void UpdateShaking()
     {
-        if (sec_a < 0)
+        if (rollNoiseTimer < 0)
         {
-            cms = UnityEngine.Random.Range(-0.4f, 0.4f);
-            sec_a += UnityEngine.Random.Range(0.2f, 1f);
+            rollNoise = UnityEngine.Random.Range(-0.4f, 0.4f);
+            rollNoiseTimer += UnityEngine.Random.Range(0.2f, 1f);
         }
 
-        var _value = 5f;
-        _value *= Steering;
+        rollBlend += Time.deltaTime * 7f;
 
-        shake_XTime += Time.deltaTime * 7f;
-
-        Xms = Mathf.Lerp(shake_xDirection, _value * 10 + cms, shake_XTime);
-
-        shake_XTimer = Xms;
+        roll = Mathf.Lerp(lastRoll, 5f * Steering * 10 + rollNoise, rollBlend);
 
         // The roll is applied on top of the local rotation captured in Start.
-        CarBody.localRotation = shake_XOriginalRot *
-                                    Quaternion.Euler(new Vector3(0, 0, -shake_XTimer));
+        CarBody.localRotation = rollBaseRotation *
+                                    Quaternion.Euler(new Vector3(0, 0, -roll));
 
-        shake_xDirection = shake_XTimer;
+        lastRoll = roll;
 
-        if (shake_xDirection == Xms)
+        if (lastRoll == roll)
         {
-            shake_XTime = 0.0f;
+            rollBlend = 0.0f;
         }
 
-        sec_a -= Time.deltaTime;
+        rollNoiseTimer -= Time.deltaTime;
     }
 
     public void PressAccel()
@@ -825,14 +819,14 @@ public class RoarCar : MonoBehaviour
     /// for 2 s, toggling every 0.1 s. The renderers are always left visible at the end. Repeated
     /// calls are ignored while IsRetracing is true.
     /// </summary>
-    IEnumerator RetracePath(float presentXPos, float presentYPos)
+    IEnumerator RetracePath(float presentXPos, float presentZPos)
     {
         IsRetracing = true;
 
         if (null != carControl)
         {
             link_collider.enabled = false;
-            carControl.syncPosition(presentXPos, presentYPos, 30f);
+            carControl.syncPosition(presentXPos, presentZPos, 30f);
             while (carControl.isRepositioning())
             {
                 yield return null;
@@ -853,11 +847,11 @@ public class RoarCar : MonoBehaviour
         IsRetracing = false;
     }
 
-    public void chengeDisplayer(bool unityChanMovionMode)
+    public void chengeDisplayer(bool visible)
     {
         foreach (var render in renderers)
         {
-            render.enabled = unityChanMovionMode;
+            render.enabled = visible;
         }
     }
 
