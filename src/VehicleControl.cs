@@ -102,7 +102,7 @@ public class VehicleControl : MonoBehaviour {
 		_changeGear(1);
 		_setRpm(idleRpm);
 
-		// In single mode physics stays frozen until the countdown coroutine sets _gameready; other
+		// In arcade mode physics stays frozen until the countdown coroutine sets _gameready; other
 		// modes start at once.
 		if(GameManager.CurrGameMode()==GameManager.enGameMode.Arcade)
 		StartCoroutine(waitForStart());
@@ -166,7 +166,7 @@ public class VehicleControl : MonoBehaviour {
 
 		// The lateral move uses the body's roll (rotation.z) rather than _angle, so it lags the
 		// eased lean.
-		transform.Translate(45f * (carBody.rotation.z) * (Time.deltaTime) * (steerRate) * (drivingSpeed / 5f), 0, getSpeed() * Time.deltaTime);
+		transform.Translate(45f * carBody.rotation.z * Time.deltaTime * steerRate * (drivingSpeed / 5f), 0, getSpeed() * Time.deltaTime);
 
 		Vector3 tmp = carBody.localEulerAngles;
 		tmp.z = _angle * 3.0f;
@@ -281,8 +281,8 @@ public class VehicleControl : MonoBehaviour {
 			_setSpeed(getSpeed() + Time.fixedDeltaTime * gearV);
 		}
 
-		// This is the inverse of the speed formula at 193, so rpm stays consistent with speed
-		// after drag.
+		// This is the inverse of the speed formula in _automatingGearShift, so rpm stays consistent
+		// with speed after drag.
 		_setRpm(60*_gearRatio()*getSpeed()/diffRatio);
 
 		if(isAutomatic()) {
@@ -454,8 +454,8 @@ public class VehicleControl : MonoBehaviour {
 	public bool isAutomatic() { return GearMode.IsAutomatic (); }
 
 	public void nosup() {
-		// A negative fuel value, left by the burn at 187, is reset before the 4-unit refill; the
-		// result is capped at maxNos.
+		// A negative fuel value, left by the nitro burn in _automatingGearShift, is reset before the
+		// 4-unit refill; the result is capped at maxNos.
 		if(getNosFuel() < 0)
 			_setNosFuel (0.0f);
 
