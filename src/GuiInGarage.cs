@@ -479,7 +479,7 @@ public class GuiInGarage : MonoBehaviour
     void OnCloudSaved()
     {
         m_SavedGamesPanel.SetActive(false);
-        SaveCloud();
+        ShowCloudSavedMessage();
     }
 
     void OnCloudFailed()
@@ -1334,7 +1334,7 @@ public class GuiInGarage : MonoBehaviour
             else if (m_CloudAction == enCloudAction.Load)
             {
                 CloudData.Apply();
-                LoadCloud();
+                ShowCloudLoadedMessage();
                 UpdateCashLabel();
             }
         }
@@ -1407,14 +1407,14 @@ public class GuiInGarage : MonoBehaviour
         {
             // Width in pixels the loading bar spans; the cursor starts at -640 (half of it) so the
             // bar is centred on the screen origin.
-            float fPercentage = 1280f;
+            float fBarWidth = 1280f;
 
             // Progress is raised by 0.05 so the bar shows some fill at the start. Example:
             // progress 0.5 gives 0.55, a bar 704 wide with the cursor at 64.
             float fProgress = m_AsyncOperation.progress + 0.05f;
 
-            m_LoadingProgressCursor.transform.localPosition = new Vector3(-fPercentage / 2f + (fPercentage * fProgress), m_LoadingProgressBar.transform.localPosition.y, m_LoadingProgressBar.transform.localPosition.z);
-            m_LoadingProgressBar.width = (int)(fPercentage * fProgress);
+            m_LoadingProgressCursor.transform.localPosition = new Vector3(-fBarWidth / 2f + (fBarWidth * fProgress), m_LoadingProgressBar.transform.localPosition.y, m_LoadingProgressBar.transform.localPosition.z);
+            m_LoadingProgressBar.width = (int)(fBarWidth * fProgress);
         }
         else if (Input.GetKeyDown(KeyCode.Escape))
         {
@@ -1678,14 +1678,14 @@ public class GuiInGarage : MonoBehaviour
         m_MessagePanel.SetActive(true);
     }
 
-    void SaveCloud()
+    void ShowCloudSavedMessage()
     {
         m_MessageTitle.text = "Save";
         m_MessageText.text = "Saved to cloud successfully!";
         m_MessagePanel.SetActive(true);
     }
 
-    void LoadCloud()
+    void ShowCloudLoadedMessage()
     {
         m_MessageTitle.text = "Load";
         m_MessageText.text = "Loaded from cloud successfully!";
@@ -1779,30 +1779,30 @@ public class GuiInGarage : MonoBehaviour
     /// Hides the upgrade button when no further level exists for this stat; otherwise shows the
     /// cost coloured by whether it can be bought.
     /// </summary>
-    void OnLoadMenuStatsUpgrades( UISprite bar, UILabel cost, UpgradeManager.EnUpgradeType type )
+    void OnLoadMenuStatsUpgrades( UISprite button, UILabel cost, UpgradeManager.EnUpgradeType type )
     {
         if ( null != GarageManager.Instance.GetCurrentCar() )
         {
             string upgradeName = null;
             if ( UpgradeManager.Instance.GetName( GarageManager.Instance.GetCurrentCar().name, type, ref upgradeName ) )
             {
-                bar.gameObject.SetActive( true );
+                button.gameObject.SetActive( true );
 
                 int iUpgradeCost = UpgradeManager.Instance.GetCost( upgradeName );
                 cost.text = iUpgradeCost.ToString();
 
                 if( PlayerProfile.GetCash() >= iUpgradeCost )
                 {
-                    bar.color = m_buyableColor;
+                    button.color = m_buyableColor;
                 }
                 else
                 {
-                    bar.color = m_NotBuyableColor;
+                    button.color = m_NotBuyableColor;
                 }
             }
             else
             {
-                bar.gameObject.SetActive( false );
+                button.gameObject.SetActive( false );
             }
         }
     }
