@@ -65,7 +65,7 @@ namespace VehicleSystem
         void FixedUpdate()
         {
             /* Matching engine sound pitch with driving speed */
-            averagePercentage = _setEngineSound(pitchSpeed - (1f), 1f);
+            averagePercentage = _getEngineSound(pitchSpeed - 1f, 1f);
 
             _setGearSpeedPercentage();
 
@@ -81,9 +81,9 @@ namespace VehicleSystem
         {
             engineAudio.pitch = _speedPitch;
             // Volume follows speed/20 only below 14 km/h; above that it keeps the last value.
-            if ((driveSpeed / 20f) < 0.7)
+            if (driveSpeed / 20f < 0.7)
             {
-                engineAudio.volume = ((driveSpeed / 20f));
+                engineAudio.volume = driveSpeed / 20f;
             }
             engineActiveAudio.pitch = _pitchRate / 2.0f;
             if (gearUp == false && engineActiveAudio.volume < _pitchRate)
@@ -93,18 +93,16 @@ namespace VehicleSystem
         }
 
         /* Set driving sound */
-        float _setEngineSound(float x, float y)
+        float _getEngineSound(float x, float y)
         {
-            var value = x / 100 * y;
-            return value;
+            return x / 100 * y;
         }
 
         /* Calculate the speed of the driving and calculate how many are driving */
-        float _setDrivingSpeedPercentage(float a, float b)
+        float _getDrivingSpeedPercentage(float a, float b)
         {
             // Truncates to a whole percent. Example: a=5, b=20 gives 25.
-            var percentage = (int)(a / (b / 100));
-            return percentage;
+            return (int)(a / (b / 100));
         }
 
         /* Calculate per se normal driving speed */
@@ -143,7 +141,7 @@ namespace VehicleSystem
                     }
 
                     /* Phase change when driving */
-                    _pitchRate = Mathf.Lerp(_pitchRate, 1 + averagePercentage * _setDrivingSpeedPercentage(get_percentage_driving, get_percentage_base), 0.1f);
+                    _pitchRate = Mathf.Lerp(_pitchRate, 1 + averagePercentage * _getDrivingSpeedPercentage(get_percentage_driving, get_percentage_base), 0.1f);
 
                     /* Prevent RPM from going to limit */
                     if (_pitchRate > pitchSpeed)
@@ -200,7 +198,7 @@ namespace VehicleSystem
             }
 
             // Base pitch grows with absolute speed: 100 km/h gives 1 + 0.014×100 = 2.4.
-            _speedPitch = 1f + averagePercentage * _setDrivingSpeedPercentage(driveSpeed, 100f);
+            _speedPitch = 1f + averagePercentage * _getDrivingSpeedPercentage(driveSpeed, 100f);
         }
     }
 
