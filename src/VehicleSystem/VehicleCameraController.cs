@@ -18,7 +18,7 @@ namespace VehicleSystem {
 		private Vector3 vel = Vector3.zero;
 		private LayerMask clipCheck = -1;
 
-		private Vector3 velene = Vector3.zero;
+		private Vector3 direction = Vector3.zero;
 
 		void Start() {
 			// The raycast hits every layer except those in collisionLayer.
@@ -40,10 +40,10 @@ namespace VehicleSystem {
 				lerpingRate = 3f;
 			}
 
-			velene = Vector3.Lerp(vel, newvel, lerpingRate * Time.deltaTime);
-			velene.y = 0f;
+			direction = Vector3.Lerp(vel, newvel, lerpingRate * Time.deltaTime);
+			direction.y = 0f;
 
-			vel = velene;
+			vel = direction;
 		}
 
 		void LateUpdate() {
@@ -58,11 +58,11 @@ namespace VehicleSystem {
 			float smoothedDistance = Mathf.Lerp(7.5f, 6.5f, speedFactor);
 
 			// At a zero direction, normalized stays zero and the camera sits at the pivot.
-			velene = velene.normalized;
+			direction = direction.normalized;
 
 			// Default position
 			Vector3 midv3 = target.position + (Vector3.up * height);
-			Vector3 desiredCameraPos = midv3 - (velene * smoothedDistance);
+			Vector3 desiredCameraPos = midv3 - (direction * smoothedDistance);
 			desiredCameraPos.y = midv3.y;
 
 			Vector3 midPos = desiredCameraPos - midv3;
