@@ -111,8 +111,7 @@ namespace Roar
         {
             string output = decrypt(input, string.Empty);
             string[] split = output.Split(new string[]{ ";" }, StringSplitOptions.RemoveEmptyEntries);
-            List<string> lst = new List<string>(split);
-            return lst;
+            return new List<string>(split);
         }
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace VehicleSystem
 {
     /// <summary>
-    /// Encode: XOR with a repeating key plus key length, written as 8-bit groups, then emitted per
+    /// encrypt: XOR with a repeating key plus key length, written as 8-bit groups, then emitted per
     /// 4-bit nibble as alphabet[nibble*4 + shift], with shift cycling 0 to 3.
     /// </summary>
     internal static class Encrypt
@@ -40,17 +40,17 @@ namespace VehicleSystem
 
         public static string decrypt(string value, string key)
         {
-            int keyIdx = 0;
+            int shift = 0;
             string result = "";
 
             foreach (char charA in value)
             {
-                // Decode reverses the alphabet mapping with the same cycling shift; integer
+                // decrypt reverses the alphabet mapping with the same cycling shift; integer
                 // division by 4 drops it.
-                var tempA = (IndexOfChar(charA) - keyIdx) / 4;
+                var tempA = (IndexOfChar(charA) - shift) / 4;
                 result += ToBinary(tempA, 4);
-                if (++keyIdx > 3)
-                    keyIdx = 0;
+                if (++shift > 3)
+                    shift = 0;
             }
 
             int keyIndex = 0;
@@ -97,16 +97,12 @@ namespace VehicleSystem
             {
                 buffer = charB.ToString() + buffer;
             }
-            temp = buffer;
-
-            temp = new string('0', paddingSize - temp.Length) + temp;
-            return temp;
+            return new string('0', paddingSize - buffer.Length) + buffer;
         }
 
         private static int FromBinary(string value)
         {
-            int tempA = System.Convert.ToInt32(value, 2);
-            return tempA;
+            return System.Convert.ToInt32(value, 2);
         }
     }
 
